@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty class with only a default constructor.
+/// </summary>
+public class Dupa  {
+	
+	public Dupa ()
+	{
+	}
+}

@@ -1,0 +1,88 @@
+using UnityEngine;
+
+/// <summary>
+/// Drag-to-scroll slider; the target moves with the drag and is eased toward by Czulosc per frame.
+/// </summary>
+public class EmailSlider : MonoBehaviour {
+    public GameObject Slider;
+    public float Czulosc;
+    public float dz;
+
+    private float selector_y = 0; //Selector pooowoduje poruszanie się Slidera.
+    public float selector_y_target = 0 ;
+    
+    private float orginal_y;
+	private float maksymalna_dlugosc_maila;
+
+    private Vector3 selector_position;
+
+    private bool grabbed;
+    private Vector3 grab_point;
+    private Vector3 grab_start_point;
+	// Use this for initialization
+	void Start () {
+        selector_position = Slider.transform.localPosition;
+        orginal_y = Slider.transform.localPosition.y;
+        grabbed = false;
+	}
+	
+	// Update is called once per frame
+	void Update () {
+        // Czulosc is a per-frame lerp factor, so scrolling speed depends on the frame rate.
+        selector_y = Mathf.Lerp(selector_y,selector_y_target,Czulosc);
+        selector_position.y = orginal_y + selector_y;
+        Slider.transform.localPosition = selector_position;
+
+        RaycastHit hit;
+        if (
+        Input.GetMouseButtonDown(0) && 
+        collider.Raycast(Camera.allCameras[1].ScreenPointToRay(Input.mousePosition), out hit, Mathf.Infinity) &&
+        hit.collider.gameObject == this.gameObject )
+        {
+            grabbed = true;
+            grab_point = hit.point;
+            grab_start_point = hit.point;
+        }
+        if (Input.GetMouseButtonUp(0))
+        {
+            grabbed = false;
+            // The scroll target is clamped to 0..max length only on release, so a drag may
+            // overshoot and then spring back.
+            if (selector_y_target < 0)
+            {
+                selector_y_target = 0;
+            }
+            if (selector_y_target > maksymalna_dlugosc_maila)
+                selector_y_target = maksymalna_dlugosc_maila;
+
+        }
+
+        RaycastHit hit2;
+        if (
+        Input.GetMouseButton(0) &&
+        grabbed && 
+        collider.Raycast(Camera.allCameras[1].ScreenPointToRay(Input.mousePosition), out hit2, Mathf.Infinity) &&
+        hit2.collider.gameObject == this.gameObject)
+        {
+            
+            // Each frame adds only the vertical movement since the previous hit point, which keeps
+            // drags relative.
+            selector_y_target += hit2.point.y - grab_point.y;
+            grab_point = hit2.point;
+        }
+	}
+
+	public void SetMaxLen(float max_len){
+		maksymalna_dlugosc_maila = max_len;
+	}
+    /// <summary>
+    /// Both the current and target offsets are zeroed so the view jumps straight to the top with no
+    /// easing.
+    /// </summary>
+    public void Rewind() { selector_y = 0; selector_y_target = 0; }
+
+    void onWylot()
+    {
+       
+    }
+}
