@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using Holoville.HOTween;
-using Holoville.HOTween.Plugins;
 
 public class GameMenu : MonoBehaviour 
 {
@@ -446,11 +444,11 @@ public class GameMenu : MonoBehaviour
 			ModelingPage.BroadcastMessage("HidePhoto", SendMessageOptions.DontRequireReceiver);
 			OrderPrev.DeactivateOrder();
 		}
-		if(button_id == Buttons.Reset) { Picker.instance.Reset(); }
+		if(button_id == Buttons.Reset) { Picker.instance.Reset(false); }
 		if(button_id == Buttons.Burn)
 		{
 			MainmenuPage.allowAskForReview = true;
-			ThemeControl.instance.SwithTheme(Themes.Wypalanie);
+			ThemeControl.instance.SwithTheme(Themes.Wypalanie, false);
 			SwithTo(BurnPage,Themes.NIC ); 
 			Picker.instance.ActivateMode(ToolMode.Wypalanie); 
 			Picker.instance.LosujBumpa();
@@ -481,7 +479,7 @@ public class GameMenu : MonoBehaviour
 			Picker.instance.ActivateMode(ToolMode.None);
 			OrderPrev.DeactivateOrder();
 		}
-		if(button_id == Buttons.Reset) { Picker.instance.Reset(); }
+		if(button_id == Buttons.Reset) { Picker.instance.Reset(false); }
 		if(button_id == Buttons.BrushesSelector) 
 		{ 
 			SwithTo(ItemsSelector,Themes.NIC);			

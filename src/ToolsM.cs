@@ -107,7 +107,7 @@ public enum MalowanieMode{None,Farby,Wzorki,Uszy,Material}
 
 public enum SelectorButtonMode
 {
-	SelectMaterial,
+	SelectBrush,
 	SelectShopCategory,
 	SelectShopItem,
 	CollectionItem,
