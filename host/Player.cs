@@ -164,6 +164,7 @@ public class Player
 		foreach (GameObject go in Engine.SceneObjects())
 		{
 			if (!go.activeInHierarchy || !Names(go).Contains(name)) continue;
+			if (go.GetComponent<Materialy>() != null) continue; // a catalogue entry, not on the screen
 			Vector3 p = ScreenPoint(go);
 			if (p.z > 0 && p.x >= 0 && p.x <= Screen.width && p.y >= 0 && p.y <= Screen.height) return p;
 		}
