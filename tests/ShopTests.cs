@@ -95,9 +95,10 @@ public class ShopTests
 			string portal = g.Run("tap PottryPage\nwait 2\ntap PottryPage\nwait 1");
 			Assert.Contains("[device] web page http://www.game-portal.example", portal);
 			Assert.Equal(MenuState.MainMenu, GameMenu.instance.menu_state);
-			Assert.DoesNotContain("[store]", g.Run("tap Shop\nwait 3\n" + Aztec + "\ntap BuyFull"));
+			Assert.DoesNotMatch(@"\[store\]|open URL", g.Run("tap Shop\nwait 3\n" + Aztec + "\ntap BuyFull"));
 			string rest = g.Run("wait 1\n" + OnlinePages);
-			Assert.Contains("[store] store sheet for product", rest);
+			// iOS 6 and up: the store sheet; below: the store's address through OpenURL.
+			Assert.Matches(@"\[store\] store sheet for product|\[app\] open URL http", rest);
 			Assert.Contains("[device] web page http://www.studio-home.example/Pottery/onlinehelp/", rest);
 			Assert.Contains("[device] web page http://www.studio-home.example/redirect/", rest);
 			Assert.Contains("[device] web page http://www.studio-home.example\n", rest);
