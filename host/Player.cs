@@ -163,7 +163,8 @@ public class Player
 	{
 		foreach (GameObject go in Engine.SceneObjects())
 		{
-			if (!go.activeInHierarchy || !Names(go).Contains(name)) continue;
+			// The catalogue's Materialy objects carry the item names but are never on the screen.
+			if (!go.activeInHierarchy || go.GetComponent<Materialy>() != null || !Names(go).Contains(name)) continue;
 			Vector3 p = ScreenPoint(go);
 			if (p.z > 0 && p.x >= 0 && p.x <= Screen.width && p.y >= 0 && p.y <= Screen.height) return p;
 		}
