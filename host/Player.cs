@@ -33,7 +33,7 @@ public class Player
 	static Dictionary<FieldInfo, object> pristine;
 
 	// Static fields start over as in a new process: back to the values they had before the first
-	// start of this process, and static collections emptied.
+	// start of this process, and static collections emptied (arrays, being fixed tables, are kept).
 	static void FreshStatics(params Assembly[] assemblies)
 	{
 		bool first = pristine == null;
@@ -45,7 +45,7 @@ public class Player
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (f.IsLiteral) continue;
-					if (f.IsInitOnly) { (f.GetValue(null) as System.Collections.IDictionary)?.Clear(); (f.GetValue(null) as System.Collections.IList)?.Clear(); }
+					if (f.IsInitOnly) { object v = f.GetValue(null); (v as System.Collections.IDictionary)?.Clear(); if (!(v is Array)) (v as System.Collections.IList)?.Clear(); }
 					else if (first) pristine[f] = f.GetValue(null);
 					else f.SetValue(null, pristine[f]);
 				}
