@@ -115,7 +115,7 @@ namespace UnityEngine
 		public static string deviceName = "Potter's iPhone";
 		public static string deviceModel = "iPhone";
 		public static string deviceUniqueIdentifier = "0000";
-		public static string operatingSystem = "iPhone OS 6.1";
+		public static string operatingSystem = "iPhone OS 5.1";
 	}
 
 	public enum iPhoneGeneration
@@ -127,7 +127,7 @@ namespace UnityEngine
 	public static class iPhoneSettings
 	{
 		public static iPhoneGeneration generation = iPhoneGeneration.iPhone5;
-		public static string systemVersion = "6.1";
+		public static string systemVersion = "5.1";
 		public static string systemName = "iPhone OS";
 		public static string name = "Potter's iPhone";
 		public static string model = "iPhone";
