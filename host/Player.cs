@@ -45,7 +45,8 @@ public class Player
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (f.IsLiteral) continue;
-					if (f.IsInitOnly) { (f.GetValue(null) as System.Collections.IDictionary)?.Clear(); (f.GetValue(null) as System.Collections.IList)?.Clear(); }
+					// (an array's IList.Clear would zero its items: arrays stay)
+					if (f.IsInitOnly) { (f.GetValue(null) as System.Collections.IDictionary)?.Clear(); if (!f.FieldType.IsArray) (f.GetValue(null) as System.Collections.IList)?.Clear(); }
 					else if (first) pristine[f] = f.GetValue(null);
 					else f.SetValue(null, pristine[f]);
 				}
@@ -164,6 +165,7 @@ public class Player
 		foreach (GameObject go in Engine.SceneObjects())
 		{
 			if (!go.activeInHierarchy || !Names(go).Contains(name)) continue;
+			if (go.GetComponent<Materialy>() != null) continue; // a catalogue entry, not a tile
 			Vector3 p = ScreenPoint(go);
 			if (p.z > 0 && p.x >= 0 && p.x <= Screen.width && p.y >= 0 && p.y <= Screen.height) return p;
 		}
