@@ -102,6 +102,23 @@ public class Player
 					Step(T(from + d, TouchPhase.Ended));
 					return true;
 				}
+			case "pinch":
+				{
+					// Two fingers on either side of the object, moving apart by SPREAD pixels (together when negative).
+					int k = w.Length - 2;
+					Vector2 c = Target(string.Join(" ", w, 1, k - 1));
+					float spread = F(w[k]);
+					int n = Math.Max(1, (int)Math.Round(F(w[k + 1]) / Engine.FrameTime));
+					for (int i = 0; i <= n + 1; i++)
+					{
+						float half = 30f + spread * 0.5f * Math.Min(i, n) / n;
+						TouchPhase phase = i == 0 ? TouchPhase.Began : i > n ? TouchPhase.Ended : TouchPhase.Moved;
+						Touch a = T(c - new Vector2(half, 0), phase), b = T(c + new Vector2(half, 0), phase);
+						b.fingerId = 1;
+						Step(a, b);
+					}
+					return true;
+				}
 			case "touch":
 				held = new Vector2(F(w[1]), F(w[2]));
 				Step(T(held.Value, TouchPhase.Began));

@@ -133,6 +133,9 @@ public class CollectionTests
 			float before = cam.CamRotation.y;
 			g.Run("drag GalleryPivot 200 0 0.5\nwait 1");
 			Assert.True(cam.CamRotation.y - before > 20f);
+			float far = cam.TheCamera.transform.localPosition.z;
+			g.Run("pinch GalleryPivot 200 0.5\nwait 1");
+			Assert.True(cam.TheCamera.transform.localPosition.z > far + 1f);
 			g.Run("tap TakePhoto\nwait 4\ntap Gallery\nwait 4");
 			Assert.Equal("Galeria", Engine.LoadedScene);
 			Assert.False(Hand.instance.gameObject.activeSelf);
