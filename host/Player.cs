@@ -20,6 +20,9 @@ public class Player
 		FreshStatics(typeof(GameMenu).Assembly, typeof(Engine).Assembly);
 		Directory.CreateDirectory(dataPath);
 		Engine.Reset(Path.GetFullPath(dataPath));
+		// The root is the working folder, as the project's folder is the editor's: editor tools write under Assets/.
+		root = Path.GetFullPath(root);
+		Directory.SetCurrentDirectory(root);
 		Resources.Root = Path.Combine(root, "Assets", "Resources");
 		Pottery.Root = root;
 		Application.internetReachability = online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
@@ -45,7 +48,8 @@ public class Player
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (f.IsLiteral) continue;
-					if (f.IsInitOnly) { (f.GetValue(null) as System.Collections.IDictionary)?.Clear(); (f.GetValue(null) as System.Collections.IList)?.Clear(); }
+					// Read-only arrays are tables (e.g. the PNG signature): kept, not zeroed.
+					if (f.IsInitOnly) { (f.GetValue(null) as System.Collections.IDictionary)?.Clear(); if (!f.FieldType.IsArray) (f.GetValue(null) as System.Collections.IList)?.Clear(); }
 					else if (first) pristine[f] = f.GetValue(null);
 					else f.SetValue(null, pristine[f]);
 				}

@@ -25,6 +25,7 @@ static class Program
 				default: script = args[i]; break;
 			}
 		}
+		if (script != null) script = Path.GetFullPath(script);
 		Player player = new Player(data, online, (SystemLanguage)Enum.Parse(typeof(SystemLanguage), language), seed, root);
 		TextReader input = script != null ? new StreamReader(script) : System.Console.In;
 		string line;
