@@ -55,9 +55,10 @@ static class Pottery
 		Pages(gui, guiCam, fx);
 
 		GameObject menuGo = Obj("GameMenu", null);
+		// Fade is the GUI's visibility (ButtonFlash scales by it): "Fade In" to black hides it, "Fade Out" shows it.
 		Anim(menuGo,
-			Curve(Clip("Fade In", 0.25f, 0.25f, "onWylotEnd"), typeof(GameMenu), "Fade", 0, 1),
-			Curve(Clip("Fade Out", 0.25f, 0.25f, "onWlotEnd"), typeof(GameMenu), "Fade", 1, 0));
+			Curve(Clip("Fade In", 0.25f, 0.25f, "onWylotEnd"), typeof(GameMenu), "Fade", 1, 0),
+			Curve(Clip("Fade Out", 0.25f, 0.25f, "onWlotEnd"), typeof(GameMenu), "Fade", 0, 1));
 		GameMenu gm = Add<GameMenu>(menuGo);
 		gm.FadeMaterials = new Material[] { Mat("Fade") };
 		gm.DynamicFadeMaterial1 = gm.FadeMaterials[0];
@@ -76,6 +77,7 @@ static class Pottery
 		gm.burnController = burn.GetComponent<Burn>();
 
 		Tutorials();
+		Parts.Pottery(main, email, burn, about, language, guiCam, mainCam);
 	}
 
 	// The pot: its skinned mesh, the frozen copy that is drawn, the control points, stripes and shadow.
