@@ -127,6 +127,12 @@ static class Catalogue
 		Materialy m = Item(inv, id, key, price);
 		Materialy_Ornament o = Add<Materialy_Ornament>(m.gameObject);
 		o.Mesh = PotMesh(key + " mesh", Pottery.ControlPoints);
+		// A ring whose last vertex closes on the first, as a lathe mesh's seam: "Find Szew" has a seam to find.
+		o.Mesh.vertices = new Vector3[] { new Vector3(0.5f, 0, 0), new Vector3(0, 0, 0.5f), new Vector3(-0.5f, 0, 0), new Vector3(0.5f, 0, 0) };
+		o.Mesh.triangles = new int[] { 0, 1, 2, 1, 3, 2 };
+		BoneWeight[] w = new BoneWeight[4];
+		for (int i = 0; i != 4; i++) w[i].weight0 = 1f;
+		o.Mesh.boneWeights = w;
 		o.Szew = new int[0];
 		return m;
 	}
