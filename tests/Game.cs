@@ -15,11 +15,11 @@ public sealed class Game : IDisposable
 	readonly StringWriter output = new StringWriter();
 	readonly TextWriter console = System.Console.Out;
 
-	public Game(string data = null, bool online = false, SystemLanguage language = SystemLanguage.English)
+	public Game(string data = null, bool online = false, SystemLanguage language = SystemLanguage.English, string root = null)
 	{
 		Data = data ?? Path.Combine(Path.GetTempPath(), "pottery-test-" + Guid.NewGuid().ToString("N"));
 		System.Console.SetOut(output);
-		Player = new Player(Data, online, language, 7, Root);
+		Player = new Player(Data, online, language, 7, root ?? Root);
 	}
 
 	static string FindRoot()
