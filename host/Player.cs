@@ -20,6 +20,9 @@ public class Player
 		FreshStatics(typeof(GameMenu).Assembly, typeof(Engine).Assembly);
 		Directory.CreateDirectory(dataPath);
 		Engine.Reset(Path.GetFullPath(dataPath));
+		// The root is the working folder, as the project's folder is the editor's: editor tools write under Assets/.
+		root = Path.GetFullPath(root);
+		Directory.SetCurrentDirectory(root);
 		Resources.Root = Path.Combine(root, "Assets", "Resources");
 		Pottery.Root = root;
 		Application.internetReachability = online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
