@@ -158,12 +158,13 @@ public class Player
 	}
 
 	// The screen point of the active object with that name, Buttons id or item name, in the camera
-	// that shows it; it must be on the screen.
+	// that shows it; it must be on the screen. Objects that can be touched (with a collider) come first.
 	public static Vector2 Target(string name)
 	{
+		for (int pass = 0; pass != 2; pass++)
 		foreach (GameObject go in Engine.SceneObjects())
 		{
-			if (!go.activeInHierarchy || !Names(go).Contains(name)) continue;
+			if (!go.activeInHierarchy || !Names(go).Contains(name) || (pass == 0 && go.collider == null && go.GetComponent<WlatujacyButton>() == null)) continue;
 			Vector3 p = ScreenPoint(go);
 			if (p.z > 0 && p.x >= 0 && p.x <= Screen.width && p.y >= 0 && p.y <= Screen.height) return p;
 		}

@@ -1,7 +1,8 @@
 // Stand-in for the outside banner and interstitial ad plugins (the AdBinding / AdManager banner
 // plugin and the IDAdsManager mediation component): only what the game calls. Not their code.
-// No ad is fetched or drawn: the stand-in keeps whether a banner is shown, raises the banner's
-// show/hide event, and writes one line to standard output for each change.
+// No ad is fetched or drawn: the stand-in keeps whether a banner is shown (only online, as a banner
+// shows only when an ad arrives), raises the banner's show/hide event, and writes one line to
+// standard output for each change.
 using System;
 using UnityEngine;
 
@@ -13,11 +14,17 @@ public static class AdBinding
 	/// <summary>
 	/// Shows a banner when none is shown (prints "[ads] banner shown" and, while hide/show events
 	/// are on, raises AdManager.adViewDidChange(true)). With a banner already shown it does nothing.
+	/// Offline no ad arrives: it prints "[ads] no banner ad offline" and the banner stays hidden.
 	/// </summary>
 	public static void createAdBanner(bool bannerOnBottom)
 	{
 		if (bannerShown)
 		{
+			return;
+		}
+		if (Application.internetReachability == NetworkReachability.NotReachable)
+		{
+			DeviceLog.Line("[ads] no banner ad offline");
 			return;
 		}
 		bannerShown = true;
