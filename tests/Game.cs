@@ -56,5 +56,5 @@ public sealed class Game : IDisposable
 	// The first mail is read, so that Create shows on the main menu.
 	public const string ReadFirstMail = "wait 1\ntap EmailBox\nwait 2\ntap MainMenu\nwait 1";
 	// A new pot shaped a little, fired, saved to the collection and photographed in the gallery.
-	public const string FirstPot = ReadFirstMail + "\ntap Create\nwait 1\ndrag Picker 150 0 1\ntap Burn\nwait 9\ntap TakePhoto\nwait 4";
+	public const string FirstPot = ReadFirstMail + "\ntap Create\nwait 1\ndrag Punkt3 150 0 1\ntap Burn\nwait 9\ntap TakePhoto\nwait 4";
 }
