@@ -8,7 +8,7 @@ public class CollectionTests
 {
 	// From the collection: one more pot, fired and photographed.
 	const string NextPot = "tap MainMenu\nwait 2\ntap Create\nwait 1\ntap Burn\nwait 9\ntap TakePhoto\nwait 4";
-	const string ToGallery = Game.ReadFirstMail + "\ntap Create\nwait 1\ndrag Picker 150 0 1\ntap Burn\nwait 9";
+	const string ToGallery = Game.ReadFirstMail + "\ntap Create\nwait 1\ndrag Punkt3 150 0 1\ntap Burn\nwait 9";
 
 	static int[] Listed()
 	{
