@@ -120,6 +120,10 @@ public class Player
 			case "wait":
 				Wait(F(w[1]));
 				return true;
+			case "type":
+				UnityEngine.GUI.Type(int.Parse(w[1]), string.Join(" ", w, 2, w.Length - 2));
+				Wait(0);
+				return true;
 			case "gui":
 				UnityEngine.GUI.Click(rest);
 				Wait(0);
@@ -158,9 +162,11 @@ public class Player
 	}
 
 	// The screen point of the active object with that name, Buttons id or item name, in the camera
-	// that shows it; it must be on the screen.
+	// that shows it; it must be on the screen. "X Y" is that screen point.
 	public static Vector2 Target(string name)
 	{
+		string[] xy = name.Split(' ');
+		if (xy.Length == 2 && float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out float x)) return new Vector2(x, F(xy[1]));
 		foreach (GameObject go in Engine.SceneObjects())
 		{
 			if (!go.activeInHierarchy || !Names(go).Contains(name)) continue;

@@ -311,6 +311,7 @@ static class Pottery
 		m.NewsButton = Btn(p, Buttons.News, "ID_NEWS", 0.9f, -1.6f);
 		GameObject sign = Obj("ExclamationSign", m.NewsButton, 0.35f, 0.15f, -0.02f, GuiLayer);
 		Quad(sign, 0.12f, 0.12f);
+		sign.renderer.enabled = false;
 		m.FullVersionButton = Btn(p, Buttons.BuyFull, "ID_FULL_VERSION", -0.9f, -1.6f);
 		m.PageButton = Btn(p, Buttons.PottryPage, "ID_PORTAL", 0, -1.6f);
 		m.PremiumContentButton = Btn(p, Buttons.PremiumContent, null, 0, -2.05f, 0.3f, 0.2f);

@@ -627,6 +627,7 @@ public class GameMenu : MonoBehaviour
 			TextManager.SelectLanguage(SystemLanguage.Portuguese);
 			SwithTo(AboutPage, Themes.NIC);
 		}
+		SelectedLanguageIndicator.ChangeFlag(TextManager.selected_language_id);
 	}
 	void HandleAbout(Buttons button_id)
 	{
