@@ -125,7 +125,7 @@ public class SettingsTests
 			Assert.Equal(3, PlayerPrefs.GetInt("SuperTutorialStep"));
 			Assert.Contains("Tutorial1: Drag upwards", g.Show());
 			// Upward strokes along the pot's axis make it taller.
-			g.Run("drag 320 150 0 400 1\ndrag 320 150 0 500 1\ndrag 320 150 0 500 1");
+			g.Run("drag 320 150 0 500 1\ndrag 320 150 0 500 1\ndrag 320 150 0 500 1\ndrag 320 150 0 500 1");
 			Assert.Equal(1, SaveGame.TutorialState);
 			Assert.Contains("Tutorial2:", g.Show());
 			// Pushing in from the side narrows, pulling out from the axis widens.
