@@ -205,7 +205,8 @@ public class SettingsTests
 	[Fact]
 	public void BannerFollowsThePagesTiltTurnsTheCameraAndTheIPhoneStaysUpright()
 	{
-		using (Game g = new Game())
+		// A banner gets an ad only online.
+		using (Game g = new Game(online: true))
 		{
 			Assert.Contains("[ads] banner shown", g.Run(Game.ReadFirstMail + "\ntap Create\nwait 1"));
 			Assert.True(AdsMaster.screenScale < 0.95f);
