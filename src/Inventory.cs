@@ -164,18 +164,11 @@ public class Inventory : MonoBehaviour
 			if(cat == ShopCategory.None || cat == ShopCategory.All || cat == ShopCategory.Dummy)
 				continue;
 			
-			if(SaveGame.IsAllItems() == 1)
-			{
-				selektor_kategori.AddShopSelectorCategory(kategoria.IkonaSklepowa, cat, kategoria.NazwaID, false);
-			}
-			else if(System.Array.IndexOf(SaveGame.instance.DemoKategorie, (int)cat) != -1)
-			{
-				selektor_kategori.AddShopSelectorCategory(kategoria.IkonaSklepowa, cat, kategoria.NazwaID, false);
-			}
-			else if(System.Array.IndexOf(SaveGame.instance.DemoKategorieInactive, (int)cat) != -1)
-			{
-				selektor_kategori.AddShopSelectorCategory(kategoria.IkonaSklepowa, cat, kategoria.NazwaID, true);
-			}
+			// The full version shows all; the lite one its demo categories, and the inactive ones behind the ribbon.
+			bool aktywna = SaveGame.IsAllItems() == 1 || System.Array.IndexOf(SaveGame.instance.DemoKategorie, (int)cat) != -1;
+			bool nieaktywna = !aktywna && System.Array.IndexOf(SaveGame.instance.DemoKategorieInactive, (int)cat) != -1;
+			if(aktywna || nieaktywna)
+				selektor_kategori.AddShopSelectorCategory(kategoria.IkonaSklepowa, cat, kategoria.NazwaID, nieaktywna);
 		}
 	}
 	
@@ -274,57 +267,22 @@ public class Inventory : MonoBehaviour
 	public void FillWzorkiSelector()
 	{
 		selektor_itemsow.ClearSelector();
-		
-		for(int i = 0; i != Kategorie.Length; i++)
-		{
-			WzorekCategory kategoria = Kategorie[i];
-			if(!isWzorekFamily(kategoria.Kategoria) || (int)kategoria.Kategoria != SaveGame.SelectedBrushCategory)
-				continue;
-			
-			for(int j = 0; j != kategoria.Lista.Length; j++)
-			{
-				if(kategoria.Lista[j].Kupiony)
-					selektor_itemsow.AddSelectorItem(kategoria.Lista[j]);
-			}
-		}
+		if(isWzorekFamily((ShopCategory)SaveGame.SelectedBrushCategory))
+			DodajPosiadane((ShopCategory)SaveGame.SelectedBrushCategory, false);
 	}
 	
 	public void FillColorsSelector()
 	{
 		selektor_kategori.ClearSelector();
 		selektor_itemsow.ClearSelector();
-		
-		for(int i = 0; i != Kategorie.Length; i++)
-		{
-			WzorekCategory kategoria = Kategorie[i];
-			if(kategoria.Kategoria != ShopCategory.Farby)
-				continue;
-			
-			for(int j = 0; j != kategoria.Lista.Length; j++)
-			{
-				if(kategoria.Lista[j].Kupiony)
-					selektor_itemsow.AddSelectorItem(kategoria.Lista[j]);
-			}
-		}
+		DodajPosiadane(ShopCategory.Farby, false);
 	}
 	
 	public void FillOrnamentsSelector()
 	{
 		selektor_kategori.ClearSelector();
 		selektor_itemsow.ClearSelector();
-		
-		for(int i = 0; i != Kategorie.Length; i++)
-		{
-			WzorekCategory kategoria = Kategorie[i];
-			if(kategoria.Kategoria != ShopCategory.Ornaments)
-				continue;
-			
-			for(int j = 0; j != kategoria.Lista.Length; j++)
-			{
-				if(kategoria.Lista[j].Kupiony)
-					selektor_itemsow.AddSelectorItem(kategoria.Lista[j]);
-			}
-		}
+		DodajPosiadane(ShopCategory.Ornaments, false);
 	}
 	
 	// Free clays are always there, the others once bought
@@ -332,17 +290,22 @@ public class Inventory : MonoBehaviour
 	{
 		selektor_kategori.ClearSelector();
 		selektor_itemsow.ClearSelector();
-		
+		DodajPosiadane(ShopCategory.Glinki, true);
+	}
+	
+	// Puts the bought items of a category (and the free ones, when asked) on the item strip
+	void DodajPosiadane(ShopCategory szukana, bool darmowe)
+	{
 		for(int i = 0; i != Kategorie.Length; i++)
 		{
 			WzorekCategory kategoria = Kategorie[i];
-			if(kategoria.Kategoria != ShopCategory.Glinki)
+			if(kategoria.Kategoria != szukana)
 				continue;
 			
 			for(int j = 0; j != kategoria.Lista.Length; j++)
 			{
 				Materialy item = kategoria.Lista[j];
-				if(item.Cena == 0 || item.Kupiony)
+				if(item.Kupiony || (darmowe && item.Cena == 0))
 					selektor_itemsow.AddSelectorItem(item);
 			}
 		}
