@@ -180,7 +180,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Minimal PNG codec used by Texture2D.</summary>
+    /// <summary>Minimal PNG codec used by Texture2D: 8-bit RGB and RGBA, not interlaced.</summary>
     static class Png
     {
         static readonly byte[] Signature = { 137, 80, 78, 71, 13, 10, 26, 10 };
@@ -210,13 +210,13 @@ namespace UnityEngine
             s.WriteByte((byte)(v >> 24)); s.WriteByte((byte)(v >> 16)); s.WriteByte((byte)(v >> 8)); s.WriteByte((byte)v);
         }
 
-        static void WriteChunk(Stream s, string type, byte[] data, int off, int len)
+        static void WriteChunk(Stream s, string type, byte[] data, int len)
         {
             var head = new byte[] { (byte)type[0], (byte)type[1], (byte)type[2], (byte)type[3] };
             WriteBE(s, (uint)len);
             s.Write(head, 0, 4);
-            s.Write(data, off, len);
-            WriteBE(s, Crc(Crc(0xFFFFFFFFu, head, 0, 4), data, off, len) ^ 0xFFFFFFFFu);
+            s.Write(data, 0, len);
+            WriteBE(s, Crc(Crc(0xFFFFFFFFu, head, 0, 4), data, 0, len) ^ 0xFFFFFFFFu);
         }
 
         static int Paeth(int a, int b, int c)
@@ -225,242 +225,80 @@ namespace UnityEngine
             return (pa <= pb && pa <= pc) ? a : (pb <= pc ? b : c);
         }
 
-        // Writes filter type f and the filtered row to o; returns the sum of |signed byte| of the result.
-        static long Filter(int f, byte[] cur, byte[] prev, byte[] o, int bpp)
-        {
-            int n = cur.Length;
-            o[0] = (byte)f;
-            switch (f)
-            {
-                case 0: Buffer.BlockCopy(cur, 0, o, 1, n); break;
-                case 1:
-                    for (int i = 0; i < n; i++) o[i + 1] = (byte)(cur[i] - (i >= bpp ? cur[i - bpp] : 0));
-                    break;
-                case 2:
-                    for (int i = 0; i < n; i++) o[i + 1] = (byte)(cur[i] - prev[i]);
-                    break;
-                case 3:
-                    for (int i = 0; i < n; i++) o[i + 1] = (byte)(cur[i] - (((i >= bpp ? cur[i - bpp] : 0) + prev[i]) >> 1));
-                    break;
-                default:
-                    for (int i = 0; i < n; i++)
-                        o[i + 1] = (byte)(cur[i] - (i >= bpp ? Paeth(cur[i - bpp], prev[i], prev[i - bpp]) : prev[i]));
-                    break;
-            }
-            long sum = 0;
-            for (int i = 1; i <= n; i++) { int v = o[i]; sum += v < 128 ? v : 256 - v; }
-            return sum;
-        }
-
+        // Rows top to bottom, each with filter type 0 (none), in one IDAT chunk.
         public static byte[] Encode(Color[] px, int w, int h, bool alpha)
         {
-            int ch = alpha ? 4 : 3, rowBytes = w * ch;
-            var prev = new byte[rowBytes];
-            var cur = new byte[rowBytes];
-            var filtered = new byte[5][];
-            for (int f = 0; f < 5; f++) filtered[f] = new byte[rowBytes + 1];
+            int ch = alpha ? 4 : 3;
+            var row = new byte[w * ch + 1];
             var z = new MemoryStream();
-            using (var zs = new ZLibStream(z, CompressionLevel.Optimal, true))
-            {
-                for (int row = 0; row < h; row++)
+            using (var zs = new ZLibStream(z, CompressionLevel.Fastest, true))
+                for (int y = h - 1; y >= 0; y--)
                 {
-                    int src = (h - 1 - row) * w; // PNG rows go top to bottom
-                    if (px == null) Array.Clear(cur, 0, rowBytes);
-                    else
-                        for (int x = 0, o = 0; x < w; x++)
-                        {
-                            Color c = px[src + x];
-                            cur[o++] = Texture2D.ToByte(c.r); cur[o++] = Texture2D.ToByte(c.g); cur[o++] = Texture2D.ToByte(c.b);
-                            if (alpha) cur[o++] = Texture2D.ToByte(c.a);
-                        }
-                    // Try all five filters; keep the one with the smallest sum of absolute signed bytes.
-                    int best = 0;
-                    if (px != null)
+                    for (int x = 0, o = 1; x < w && px != null; x++)
                     {
-                        long bestSum = long.MaxValue;
-                        for (int f = 0; f < 5; f++)
-                        {
-                            long sum = Filter(f, cur, prev, filtered[f], ch);
-                            if (sum < bestSum) { bestSum = sum; best = f; }
-                        }
+                        Color c = px[y * w + x];
+                        row[o++] = Texture2D.ToByte(c.r); row[o++] = Texture2D.ToByte(c.g); row[o++] = Texture2D.ToByte(c.b);
+                        if (alpha) row[o++] = Texture2D.ToByte(c.a);
                     }
-                    else Filter(0, cur, prev, filtered[0], ch);
-                    zs.Write(filtered[best], 0, rowBytes + 1);
-                    var t = prev; prev = cur; cur = t;
+                    zs.Write(row, 0, row.Length);
                 }
-            }
-            byte[] zdata = z.GetBuffer();
-            int zlen = (int)z.Length;
-            var outp = new MemoryStream(zlen + 128);
+            var outp = new MemoryStream();
             outp.Write(Signature, 0, 8);
             var ihdr = new byte[13];
             ihdr[0] = (byte)(w >> 24); ihdr[1] = (byte)(w >> 16); ihdr[2] = (byte)(w >> 8); ihdr[3] = (byte)w;
             ihdr[4] = (byte)(h >> 24); ihdr[5] = (byte)(h >> 16); ihdr[6] = (byte)(h >> 8); ihdr[7] = (byte)h;
             ihdr[8] = 8; ihdr[9] = (byte)(alpha ? 6 : 2); // bit depth 8; colour type RGBA or RGB
-            WriteChunk(outp, "IHDR", ihdr, 0, 13);
-            const int maxIdat = 1 << 20;
-            for (int off = 0; off < zlen || off == 0; off += maxIdat)
-                WriteChunk(outp, "IDAT", zdata, off, Math.Min(maxIdat, zlen - off));
-            WriteChunk(outp, "IEND", new byte[0], 0, 0);
+            WriteChunk(outp, "IHDR", ihdr, 13);
+            WriteChunk(outp, "IDAT", z.GetBuffer(), (int)z.Length);
+            WriteChunk(outp, "IEND", new byte[0], 0);
             return outp.ToArray();
         }
 
+        // Reads 8-bit RGB or RGBA PNGs (all five row filters); anything else gives false.
         public static bool Decode(byte[] data, out int w, out int h, out Color[] img)
-        {
-            w = h = 0; img = null;
-            try { return DecodeCore(data, out w, out h, out img); }
-            catch (Exception) { w = h = 0; img = null; return false; } // corrupt or truncated data
-        }
-
-        static bool DecodeCore(byte[] data, out int w, out int h, out Color[] img)
         {
             w = h = 0; img = null;
             if (data == null || data.Length < 8) return false;
             for (int i = 0; i < 8; i++) if (data[i] != Signature[i]) return false;
-            int depth = 0, ctype = -1, interlace = 0;
-            byte[] plte = null, trns = null;
+            int ch = 0;
             var idat = new MemoryStream();
-            int pos = 8;
-            bool gotHeader = false;
-            while (pos + 8 <= data.Length)
+            for (int pos = 8; pos + 12 <= data.Length; )
             {
                 int len = ReadBE(data, pos);
-                if (len < 0 || pos + 12 + len > data.Length) return false;
                 string type = System.Text.Encoding.ASCII.GetString(data, pos + 4, 4);
-                int d = pos + 8;
                 if (type == "IHDR")
                 {
-                    w = ReadBE(data, d); h = ReadBE(data, d + 4);
-                    depth = data[d + 8]; ctype = data[d + 9]; interlace = data[d + 12];
-                    if (data[d + 10] != 0 || data[d + 11] != 0 || interlace > 1) return false;
-                    gotHeader = true;
+                    w = ReadBE(data, pos + 8); h = ReadBE(data, pos + 12);
+                    if (data[pos + 16] == 8 && data[pos + 20] == 0) ch = data[pos + 17] == 6 ? 4 : data[pos + 17] == 2 ? 3 : 0;
                 }
-                else if (type == "PLTE") { plte = new byte[len]; Array.Copy(data, d, plte, 0, len); }
-                else if (type == "tRNS") { trns = new byte[len]; Array.Copy(data, d, trns, 0, len); }
-                else if (type == "IDAT") idat.Write(data, d, len);
+                else if (type == "IDAT") idat.Write(data, pos + 8, len);
                 else if (type == "IEND") break;
                 pos += 12 + len;
             }
-            if (!gotHeader || w <= 0 || h <= 0 || (long)w * h > 1L << 28) return false;
-            int channels;
-            switch (ctype)
-            {
-                case 0: channels = 1; if (depth != 1 && depth != 2 && depth != 4 && depth != 8 && depth != 16) return false; break;
-                case 3: channels = 1; if (depth != 1 && depth != 2 && depth != 4 && depth != 8 || plte == null) return false; break;
-                case 2: channels = 3; if (depth != 8 && depth != 16) return false; break;
-                case 4: channels = 2; if (depth != 8 && depth != 16) return false; break;
-                case 6: channels = 4; if (depth != 8 && depth != 16) return false; break;
-                default: return false;
-            }
-            int bitsPP = channels * depth, bpp = Math.Max(1, bitsPP / 8);
-
-            // Passes: (x0, y0, dx, dy); one full-image pass unless Adam7-interlaced.
-            int[][] passes = interlace == 0
-                ? new[] { new[] { 0, 0, 1, 1 } }
-                : new[] { new[] { 0, 0, 8, 8 }, new[] { 4, 0, 8, 8 }, new[] { 0, 4, 4, 8 }, new[] { 2, 0, 4, 4 },
-                          new[] { 0, 2, 2, 4 }, new[] { 1, 0, 2, 2 }, new[] { 0, 1, 1, 2 } };
-            long total = 0;
-            foreach (var p in passes)
-            {
-                long pw = (w - p[0] + p[2] - 1) / p[2], ph = (h - p[1] + p[3] - 1) / p[3];
-                if (pw > 0 && ph > 0) total += ph * (1 + (pw * bitsPP + 7) / 8);
-            }
-            if (total > int.MaxValue) return false;
-            var raw = new byte[total];
+            if (ch == 0 || w <= 0 || h <= 0) return false;
+            int rowBytes = w * ch;
+            var raw = new byte[(rowBytes + 1) * h];
             idat.Position = 0;
             using (var zs = new ZLibStream(idat, CompressionMode.Decompress))
+                for (int got = 0, n; got < raw.Length; got += n)
+                    if ((n = zs.Read(raw, got, raw.Length - got)) <= 0) return false;
+            img = new Color[w * h];
+            for (int r = 0; r < h; r++)
             {
-                int got = 0;
-                while (got < raw.Length) { int n = zs.Read(raw, got, raw.Length - got); if (n <= 0) return false; got += n; }
-            }
-
-            img = new Color[(long)w * h];
-            int maxv = (1 << depth) - 1;
-            float inv = 1f / maxv;
-            int pos2 = 0;
-            foreach (var p in passes)
-            {
-                int pw = (w - p[0] + p[2] - 1) / p[2], ph = (h - p[1] + p[3] - 1) / p[3];
-                if (pw <= 0 || ph <= 0) continue;
-                int rowBytes = (pw * bitsPP + 7) / 8;
-                for (int r = 0; r < ph; r++)
+                int f = raw[r * (rowBytes + 1)], o = r * (rowBytes + 1) + 1, po = o - (rowBytes + 1);
+                for (int i = 0; i < rowBytes; i++)
                 {
-                    int f = raw[pos2], o = pos2 + 1, po = o - (rowBytes + 1); // po: previous row of this pass
-                    bool first = r == 0;
-                    for (int i = 0; i < rowBytes; i++)
-                    {
-                        int a = i >= bpp ? raw[o + i - bpp] : 0, b = first ? 0 : raw[po + i], c = (i >= bpp && !first) ? raw[po + i - bpp] : 0;
-                        switch (f)
-                        {
-                            case 0: break;
-                            case 1: raw[o + i] += (byte)a; break;
-                            case 2: raw[o + i] += (byte)b; break;
-                            case 3: raw[o + i] += (byte)((a + b) >> 1); break;
-                            case 4: raw[o + i] += (byte)Paeth(a, b, c); break;
-                            default: return false;
-                        }
-                    }
-                    int ty = h - 1 - (p[1] + r * p[3]); // texture rows go bottom to top
-                    for (int x = 0; x < pw; x++)
-                    {
-                        int s = x * channels;
-                        Color col;
-                        switch (ctype)
-                        {
-                            case 0:
-                            {
-                                int g = Sample(raw, o, s, depth);
-                                float gv = g * inv;
-                                bool clear = trns != null && trns.Length >= 2 && g == ((trns[0] << 8) | trns[1]);
-                                col = new Color(gv, gv, gv, clear ? 0f : 1f);
-                                break;
-                            }
-                            case 2:
-                            {
-                                int rr = Sample(raw, o, s, depth), gg = Sample(raw, o, s + 1, depth), bb = Sample(raw, o, s + 2, depth);
-                                bool clear = trns != null && trns.Length >= 6 && rr == ((trns[0] << 8) | trns[1])
-                                             && gg == ((trns[2] << 8) | trns[3]) && bb == ((trns[4] << 8) | trns[5]);
-                                col = new Color(rr * inv, gg * inv, bb * inv, clear ? 0f : 1f);
-                                break;
-                            }
-                            case 3:
-                            {
-                                int idx = Sample(raw, o, s, depth);
-                                if (idx * 3 + 2 >= plte.Length) return false;
-                                float al = trns != null && idx < trns.Length ? trns[idx] / 255f : 1f;
-                                col = new Color(plte[idx * 3] / 255f, plte[idx * 3 + 1] / 255f, plte[idx * 3 + 2] / 255f, al);
-                                break;
-                            }
-                            case 4:
-                            {
-                                float gv = Sample(raw, o, s, depth) * inv;
-                                col = new Color(gv, gv, gv, Sample(raw, o, s + 1, depth) * inv);
-                                break;
-                            }
-                            default:
-                                col = new Color(Sample(raw, o, s, depth) * inv, Sample(raw, o, s + 1, depth) * inv,
-                                                Sample(raw, o, s + 2, depth) * inv, Sample(raw, o, s + 3, depth) * inv);
-                                break;
-                        }
-                        img[(long)ty * w + p[0] + x * p[2]] = col;
-                    }
-                    pos2 += rowBytes + 1;
+                    int a = i >= ch ? raw[o + i - ch] : 0, b = r > 0 ? raw[po + i] : 0, c = i >= ch && r > 0 ? raw[po + i - ch] : 0;
+                    raw[o + i] += (byte)(f == 1 ? a : f == 2 ? b : f == 3 ? (a + b) >> 1 : f == 4 ? Paeth(a, b, c) : 0);
+                }
+                int ty = h - 1 - r; // texture rows go bottom to top
+                for (int x = 0; x < w; x++)
+                {
+                    int s = o + x * ch;
+                    img[ty * w + x] = new Color(raw[s] / 255f, raw[s + 1] / 255f, raw[s + 2] / 255f, ch == 4 ? raw[s + 3] / 255f : 1f);
                 }
             }
             return true;
-        }
-
-        // The n-th sample of a row starting at o, for bit depths 1, 2, 4, 8 and 16.
-        static int Sample(byte[] raw, int o, int n, int depth)
-        {
-            switch (depth)
-            {
-                case 8: return raw[o + n];
-                case 16: return (raw[o + 2 * n] << 8) | raw[o + 2 * n + 1];
-                default:
-                    int bit = n * depth;
-                    return (raw[o + (bit >> 3)] >> (8 - depth - (bit & 7))) & ((1 << depth) - 1);
-            }
         }
     }
 }
