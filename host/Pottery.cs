@@ -31,7 +31,7 @@ static class Pottery
 		GameObject gui = Obj("GUI", null, 0, 100, 0, GuiLayer);
 		Camera guiCam = GuiCamera(out GameObject handler);
 
-		SaveGame saves = Catalogue.Saves();
+		Catalogue.Saves();
 		Sounds sounds = Add<Sounds>(Obj("Sounds", null));
 		sounds.FireingStart = Sound(Obj("FireingStart", sounds.gameObject));
 		sounds.PhotoShot = Sound(Obj("PhotoShot", sounds.gameObject));
@@ -47,8 +47,8 @@ static class Pottery
 		MailBox box = Catalogue.Mails();
 		Catalogue.Items(box);
 
-		Picker picker = Pot(out GameObject[] fx);
-		PotterWheel wheel = Wheel(out WheelControl globus, out Material wheelMat);
+		Pot(out GameObject[] fx);
+		Wheel(out WheelControl globus, out Material wheelMat);
 		Theme(wheelMat);
 
 		OrderPreview order = Order(handler);
@@ -81,7 +81,7 @@ static class Pottery
 	}
 
 	// The pot: its skinned mesh, the frozen copy that is drawn, the control points, stripes and shadow.
-	static Picker Pot(out GameObject[] fx)
+	static void Pot(out GameObject[] fx)
 	{
 		GameObject root = Obj("Dzbanek", null);
 		GameObject bones = Obj("PunktyKontrolne", root);
@@ -142,10 +142,9 @@ static class Pottery
 		// The fire under the wheel; its emitters belong to the firing page's Burn.
 		GameObject fire = Obj("Fire", null, 0, -0.8f, 0);
 		fx = new GameObject[] { Fx("NormalFX", fire).gameObject, Fx("BurnFX", fire).gameObject, Fx("BurnFingerFX", fire).gameObject };
-		return p;
 	}
 
-	static PotterWheel Wheel(out WheelControl globus, out Material wheelMat)
+	static void Wheel(out WheelControl globus, out Material wheelMat)
 	{
 		GameObject wheelGo = Obj("PotterWheel", null);
 		PotterWheel w = Add<PotterWheel>(wheelGo);
@@ -160,7 +159,6 @@ static class Pottery
 		Box(g, 8f, 0.8f, 6f);
 		globus = Add<WheelControl>(g);
 		globus.Wheel = w;
-		return w;
 	}
 
 	static void Theme(Material wheelMat)
