@@ -184,4 +184,49 @@ static class Build
 		cam.targetTexture = new RenderTexture(256, 256, 16);
 		Add<BakeCamera>(bake).BakeCam = cam;
 	}
+
+	// A menu's two fade clips: the first hides the GUI (Fade 1 to 0) and ends the old page, the second
+	// shows it and ends the new one.
+	public static void FadeClips(GameObject go, Type menu, string fadeIn, string fadeOut)
+	{
+		Anim(go,
+			Curve(Clip(fadeIn, 0.25f, 0.25f, "onWylotEnd"), menu, "Fade", 1, 0),
+			Curve(Clip(fadeOut, 0.25f, 0.25f, "onWlotEnd"), menu, "Fade", 0, 1));
+	}
+
+	public sealed class PotBody
+	{
+		public GameObject root, stripesRoot, shadow;
+		public Transform[] points;
+		public MeshRenderer freezed;
+		public SkinnedMeshRenderer skin;
+		public SkinnedMesh skinned;
+		public Renderer[] stripes = new Renderer[32];
+	}
+
+	// The pot both scenes hold: its control points, the skinned mesh with SkinnedMesh, the frozen copy
+	// that is drawn, the 32 pattern stripes and the shadow.
+	public static PotBody Pot(Mesh mesh, int controlPoints)
+	{
+		PotBody b = new PotBody();
+		b.root = Obj("Dzbanek", null);
+		GameObject bones = Obj("PunktyKontrolne", b.root);
+		b.points = new Transform[controlPoints];
+		for (int i = 0; i != controlPoints; i++) b.points[i] = Obj("Punkt" + i, bones, 0, i * 0.27f, 0).transform;
+		b.freezed = Look(Obj("DzbanekFreezed", b.root), "Dzbanek");
+		b.freezed.sharedMaterials = new Material[] { Mat("Dzbanek"), Mat("Szkliwo") };
+		GameObject skinGo = Obj("DzbanekSkin", b.root);
+		b.skin = Add<SkinnedMeshRenderer>(skinGo);
+		b.skin.sharedMesh = mesh;
+		b.skin.bones = b.points;
+		b.skin.sharedMaterial = Mat("Skin");
+		b.skin.enabled = false;
+		b.skinned = Add<SkinnedMesh>(skinGo);
+		b.skinned.Output = b.freezed;
+		b.stripesRoot = Obj("Stripes", b.root, 0, 0, -1.2f);
+		for (int i = 0; i != 32; i++) b.stripes[i] = Look(Obj("Stripe" + i, b.stripesRoot), "Stripe");
+		b.shadow = Obj("Shadow", b.root, 0, -0.05f, 0);
+		Look(b.shadow, "Shadow");
+		return b;
+	}
 }

@@ -54,9 +54,7 @@ static class Galeria
 		shootCam.enabled = false;
 
 		GameObject menuGo = Obj("GalleryMenu", null);
-		Anim(menuGo,
-			Curve(Clip("Gallery Fade In", 0.25f, 0.25f, "onWylotEnd"), typeof(GalleryMenu), "Fade", 0, 1),
-			Curve(Clip("Gallery Fade Out", 0.25f, 0.25f, "onWlotEnd"), typeof(GalleryMenu), "Fade", 1, 0));
+		FadeClips(menuGo, typeof(GalleryMenu), "Gallery Fade In", "Gallery Fade Out");
 		GalleryMenu gm = Add<GalleryMenu>(menuGo);
 		gm.FadeMaterials = new Material[] { Mat("Fade") };
 		gm.ControlPage = controlPage;
@@ -90,37 +88,20 @@ static class Galeria
 
 	static void Pot()
 	{
-		GameObject root = Obj("Dzbanek", null);
-		GameObject bones = Obj("PunktyKontrolne", root);
-		Transform[] points = new Transform[Pottery.ControlPoints];
-		for (int i = 0; i != points.Length; i++) points[i] = Obj("Punkt" + i, bones, 0, i * 0.27f, 0).transform;
-		MeshRenderer freezed = Look(Obj("DzbanekFreezed", root), "Dzbanek");
-		freezed.sharedMaterials = new Material[] { Mat("Dzbanek"), Mat("Szkliwo") };
-		GameObject skinGo = Obj("DzbanekSkin", root);
-		SkinnedMeshRenderer skin = Add<SkinnedMeshRenderer>(skinGo);
-		skin.sharedMesh = PotMesh("pot mesh", points.Length);
-		skin.bones = points;
-		skin.enabled = false;
-		SkinnedMesh sm = Add<SkinnedMesh>(skinGo);
-		sm.Output = freezed;
-		GameObject stripesGo = Obj("Stripes", root, 0, 0, -1.2f);
-		Renderer[] stripes = new Renderer[32];
-		for (int i = 0; i != 32; i++) stripes[i] = Look(Obj("Stripe" + i, stripesGo), "Stripe");
-		GameObject shadow = Obj("Shadow", root, 0, -0.05f, 0);
-		Look(shadow, "Shadow");
-		ShadowControl sc = Add<ShadowControl>(shadow);
+		PotBody body = Build.Pot(PotMesh("pot mesh", Pottery.ControlPoints), Pottery.ControlPoints);
+		ShadowControl sc = Add<ShadowControl>(body.shadow);
 		sc.ShadowOffset = 0.2f;
 		sc.ShadowNachylenie = 1f;
 
 		LoaderGalerii l = Add<LoaderGalerii>(Obj("LoaderGalerii", null));
 		l.shadow = sc;
-		l.MeshZFreezowany = freezed;
-		l.MeshFilterDzbanka = skin;
-		l.Freezed = sm;
-		l.Shadow = shadow.transform;
-		l.PunktyKontrolne = points;
+		l.MeshZFreezowany = body.freezed;
+		l.MeshFilterDzbanka = body.skin;
+		l.Freezed = body.skinned;
+		l.Shadow = body.shadow.transform;
+		l.PunktyKontrolne = body.points;
 		l.TeksturaKolorow = Tex("TeksturaKolorow", 8, 64);
-		l.GlinaMaterial = Look(Obj("GlinaMaterial", root), "Glina").sharedMaterial;
-		l.Stripes = stripes;
+		l.GlinaMaterial = Look(Obj("GlinaMaterial", body.root), "Glina").sharedMaterial;
+		l.Stripes = body.stripes;
 	}
 }

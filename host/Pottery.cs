@@ -56,9 +56,7 @@ static class Pottery
 
 		GameObject menuGo = Obj("GameMenu", null);
 		// Fade is the GUI's visibility (ButtonFlash scales by it): "Fade In" to black hides it, "Fade Out" shows it.
-		Anim(menuGo,
-			Curve(Clip("Fade In", 0.25f, 0.25f, "onWylotEnd"), typeof(GameMenu), "Fade", 1, 0),
-			Curve(Clip("Fade Out", 0.25f, 0.25f, "onWlotEnd"), typeof(GameMenu), "Fade", 0, 1));
+		FadeClips(menuGo, typeof(GameMenu), "Fade In", "Fade Out");
 		GameMenu gm = Add<GameMenu>(menuGo);
 		gm.FadeMaterials = new Material[] { Mat("Fade") };
 		gm.DynamicFadeMaterial1 = gm.FadeMaterials[0];
@@ -80,44 +78,18 @@ static class Pottery
 		Parts.Pottery(main, email, burn, about, language, guiCam, mainCam);
 	}
 
-	// The pot: its skinned mesh, the frozen copy that is drawn, the control points, stripes and shadow.
+	// The pot: the body both scenes hold, its default mesh, the stripes' placer and the Picker with its collider.
 	static void Pot(out GameObject[] fx)
 	{
-		GameObject root = Obj("Dzbanek", null);
-		GameObject bones = Obj("PunktyKontrolne", root);
-		Transform[] points = new Transform[ControlPoints];
-		for (int i = 0; i != ControlPoints; i++) points[i] = Obj("Punkt" + i, bones, 0, i * 0.27f, 0).transform;
-
-		Materialy_Ornament defaultMesh = Add<Materialy_Ornament>(Obj("DefaultMesh", root));
-		defaultMesh.Mesh = PotMesh("pot mesh", ControlPoints);
-		defaultMesh.Szew = new int[0];
-
-		GameObject freezedGo = Obj("DzbanekFreezed", root);
-		MeshRenderer freezed = Look(freezedGo, "Dzbanek");
-		freezed.sharedMaterials = new Material[] { Mat("Dzbanek"), Mat("Szkliwo") };
-
 		// SkinnedMesh comes before the Picker: Picker.Start uses what SkinnedMesh.Start sets.
-		GameObject skinGo = Obj("DzbanekSkin", root);
-		SkinnedMeshRenderer skin = Add<SkinnedMeshRenderer>(skinGo);
-		skin.sharedMesh = defaultMesh.Mesh;
-		skin.bones = points;
-		skin.sharedMaterial = Mat("Skin");
-		skin.enabled = false;
-		Add<SkinnedMesh>(skinGo).Output = freezed;
+		Mesh mesh = PotMesh("pot mesh", ControlPoints);
+		PotBody body = Build.Pot(mesh, ControlPoints);
+		GameObject root = body.root;
+		Materialy_Ornament defaultMesh = Add<Materialy_Ornament>(Obj("DefaultMesh", root));
+		defaultMesh.Mesh = mesh;
+		defaultMesh.Szew = new int[0];
+		Add<PositionStripes>(body.stripesRoot).Stripes = System.Array.ConvertAll(body.stripes, r => r.gameObject);
 
-		GameObject stripesGo = Obj("Stripes", root, 0, 0, -1.2f);
-		PositionStripes ps = Add<PositionStripes>(stripesGo);
-		Renderer[] stripes = new Renderer[32];
-		ps.Stripes = new GameObject[32];
-		for (int i = 0; i != 32; i++)
-		{
-			GameObject s = Obj("Stripe" + i, stripesGo);
-			stripes[i] = Look(s, "Stripe");
-			ps.Stripes[i] = s;
-		}
-
-		GameObject shadow = Obj("Shadow", root, 0, -0.05f, 0);
-		Look(shadow, "Shadow");
 		GameObject glina = Obj("GlinaMaterial", root);
 		Look(glina, "Glina");
 
@@ -125,14 +97,14 @@ static class Pottery
 		BoxCollider col = Box(pickerGo, 5f, 7f, 0.2f);
 		col.center = new Vector3(0, 2.9f, 0);
 		Picker p = Add<Picker>(pickerGo);
-		p.MeshFilterDzbanka = skin;
-		p.MeshZFreezowany = freezed;
+		p.MeshFilterDzbanka = body.skin;
+		p.MeshZFreezowany = body.freezed;
 		p.MeshDefaultowy = defaultMesh;
 		p.ShadowOffset = 0.2f;
 		p.ShadowNachylenie = 1f;
-		p.Shadow = shadow.transform;
-		p.PunktyKontrolne = points;
-		p.Stripes = stripes;
+		p.Shadow = body.shadow.transform;
+		p.PunktyKontrolne = body.points;
+		p.Stripes = body.stripes;
 		p.TeksturaKolorow = Tex("TeksturaKolorow", 8, 64);
 		p.TeksturaMarkera = Tex("TeksturaMarkera", 8, 32);
 		p.ModelowanieBump = Tex("ModelowanieBump", 4, 4);
