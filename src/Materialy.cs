@@ -40,9 +40,8 @@ public class Materialy : MonoBehaviour
 		{
 			this.TilingX = 512f / (float)texture2D.width;
 			this.Height = Mathf.FloorToInt((float)texture2D.height / 16f);
-			// Integer division here and in UpdateSize4: 3 rows / 2 gives 1.
-			int num = this.Height / 2;
-			this.TilingX = (float)Mathf.RoundToInt(this.TilingX * (float)num);
+			float num = (float)this.Height / 2f;
+			this.TilingX = (float)Mathf.RoundToInt(this.TilingX * num);
 			this.Height = 2;
 		}
 	}
@@ -69,8 +68,8 @@ public class Materialy : MonoBehaviour
 		{
 			this.TilingX = 512f / (float)texture2D.width;
 			this.Height = Mathf.FloorToInt((float)texture2D.height / 16f);
-			int num = this.Height / 4;
-			this.TilingX = (float)Mathf.RoundToInt(this.TilingX * (float)num);
+			float num = (float)this.Height / 4f;
+			this.TilingX = (float)Mathf.RoundToInt(this.TilingX * num);
 			this.Height = 4;
 		}
 	}

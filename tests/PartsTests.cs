@@ -226,9 +226,9 @@ public class PartsTests
 	{
 		using (Game g = new Game())
 		{
-			g.Run("wait 1\nmenu pattern_waves Update Size 2\nmenu pattern_laurel Update Size 1\nmenu ornament_handle Find Szew\nmenu Stripes UpdateStripes\nmenu SaveGame Dodaj Kapuste");
-			Materialy waves = Get<Materialy>("pattern_waves"), laurel = Get<Materialy>("pattern_laurel");
-			Assert.Equal((8f, 2), (waves.TilingX, waves.Height));
+			g.Run("wait 1\nmenu pattern_sun Update Size 2\nmenu pattern_laurel Update Size 1\nmenu ornament_handle Find Szew\nmenu Stripes UpdateStripes\nmenu SaveGame Dodaj Kapuste");
+			Materialy sun = Get<Materialy>("pattern_sun"), laurel = Get<Materialy>("pattern_laurel");
+			Assert.Equal((4f, 2), (sun.TilingX, sun.Height));
 			Assert.Equal((16f, 1), (laurel.TilingX, laurel.Height));
 			Assert.Equal(new[] { 3, 0, -1 }, Get<Materialy_Ornament>("ornament_handle").Szew);
 			Transform stripes = GameObject.Find("Dzbanek/Stripes").transform;
