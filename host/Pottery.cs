@@ -175,7 +175,8 @@ static class Pottery
 		GameObject go = Obj("OrderPreview", handler, 0, 0, 5, GuiLayer);
 		Anim(go, Curve(Clip("ProgressbarMail", 2f, 2f, "OrderSent"), typeof(OrderPreview), "Progress", 0, 1));
 		OrderPreview o = Add<OrderPreview>(go);
-		o.PhotoFrame = Obj("PhotoFrame", go, -0.9f, 1.4f, 0, GuiLayer);
+		// It rests at the left middle, below the pages' buttons and above their item strips.
+		o.PhotoFrame = Obj("PhotoFrame", go, -1.1f, 0, 0, GuiLayer);
 		o.Photo = Obj("Photo", o.PhotoFrame, 0, 0, 0, GuiLayer);
 		Quad(o.Photo, 0.8f, 0.8f);
 		o.Slider = Obj("Slider", o.PhotoFrame, 0, 0, 0, GuiLayer);
@@ -234,7 +235,7 @@ static class Pottery
 		selector = Page(gui, "GUI-BrushSelector-iPhone", MenuState.ItemsSelector, 3, true);
 		collection = Page(gui, "GUI-Collection", MenuState.Collection, 4, true, true);
 		shop = Page(gui, "GUI-Shop", MenuState.Shop, 5, false);
-		about = Page(gui, "GUI-About", MenuState.About, 6, false);
+		about = Page(gui, "GUI-About", MenuState.About, 6, false, true);
 		burn = Page(gui, "GUI-Burn", MenuState.Burn, 7, true);
 		sell = Page(gui, "GUI-Auction", MenuState.Auction, 8, true, true);
 		email = Page(gui, "GUI-EmailBox", MenuState.EmailBox, 9, false);

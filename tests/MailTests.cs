@@ -68,12 +68,14 @@ public class MailTests
 		{
 			g.Run(ToTheOrder + PlainPot);
 			Transform frame = OrderPreview.instance.PhotoFrame.transform;
+			float small = frame.localScale.x;
+			// Where the photo rests, a pinch acts on it alone.
+			g.Run("pinch Slider 60 0.5\nwait 1");
+			Assert.True(frame.localScale.x > small + 0.1f);
+			Assert.Equal(MenuState.Collection, GameMenu.instance.menu_state);
 			Vector3 at = frame.localPosition;
 			g.Run("drag Slider 100 -150 1");
 			Assert.True(frame.localPosition.x > at.x + 0.3f && frame.localPosition.y < at.y - 0.5f);
-			float small = frame.localScale.x;
-			g.Run("pinch Slider 60 0.5\nwait 1");
-			Assert.True(frame.localScale.x > small + 0.1f);
 			int kasa = SaveGame.getKapucha();
 			// Five paint stars, no shape star.
 			Assert.Equal(5, OrderPreview.instance.getStartsNo());

@@ -75,7 +75,8 @@ public class SettingsTests
 			Vector3[] before = Picker.instance.PunktyKontrolne.Select(p => p.localScale).ToArray();
 			g.Run("tap About\nwait 2");
 			Assert.NotEqual(before, Picker.instance.PunktyKontrolne.Select(p => p.localScale).ToArray());
-			g.Run("tap MainMenu\nwait 2");
+			// A pause on About leaves the saved pot as it was.
+			g.Run("pause\nresume\ntap MainMenu\nwait 2");
 			Vector3[] after = Picker.instance.PunktyKontrolne.Select(p => p.localScale).ToArray();
 			for (int i = 0; i != before.Length; i++) Assert.True((after[i] - before[i]).magnitude < 0.01f);
 			Assert.Equal(0, Engine.Exceptions);
