@@ -213,6 +213,13 @@ public class PotTests
 				again.Run("wait 1");
 				Assert.Equal(shaped, Scales());
 				Assert.Equal(1, SaveGame.getCreateState());
+				// A quit with nothing saved since the start: the device pauses the app first.
+				again.Run("quit");
+				using (Game third = again.Restart())
+				{
+					third.Run("wait 1");
+					Assert.Equal(shaped, Scales());
+				}
 			}
 		}
 	}

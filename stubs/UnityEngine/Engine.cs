@@ -192,8 +192,10 @@ namespace UnityEngine
 			if (paused) PlayerPrefs.Save();
 		}
 
+		// A device sends the app to the background before it closes it.
 		public static void Quit()
 		{
+			Pause(true);
 			foreach (MonoBehaviour mb in scripts.ToArray())
 				if (mb.isActiveAndEnabled) Call(mb, "OnApplicationQuit");
 			PlayerPrefs.Save();
