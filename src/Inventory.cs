@@ -172,7 +172,7 @@ public class Inventory : MonoBehaviour
 		}
 	}
 	
-	// Shop category tapped: list what is still for sale in it
+	// Shop category tapped: list what is still for sale in it (neither owned nor free)
 	public void SelectCategory(MenuSelectorItem category_item)
 	{
 		selektor_itemsow.ClearSelector();
@@ -187,7 +187,7 @@ public class Inventory : MonoBehaviour
 			for(int j = 0; j != kategoria.Lista.Length; j++)
 			{
 				Materialy item = kategoria.Lista[j];
-				if(!item.Kupiony)
+				if(!item.Kupiony && item.Cena != 0)
 					selektor_itemsow.AddShopSelectorItem(item, category_item.permanent_disabled);
 			}
 		}

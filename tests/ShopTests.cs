@@ -22,7 +22,9 @@ public class ShopTests
 	{
 		using (Game g = new Game())
 		{
-			g.Run(Rich + "\ntap Farby\nwait 1\ntap paint_blue\nwait 0.5\ntap Buy\nwait 2");
+			g.Run(Rich + "\ntap Glinki\nwait 1");
+			NotOnScreen(g, "clay_red");
+			g.Run("tap Farby\nwait 1\ntap paint_blue\nwait 0.5\ntap Buy\nwait 2");
 			g.Run("tap WzorkiBasic\nwait 1\ntap pattern_dots\nwait 0.5\ntap Buy\nwait 2");
 			g.Run("drag CategorySelector -200 0 0.5\nwait 1\ntap Ornaments\nwait 1\ntap ornament_handle\nwait 0.5\ntap Buy\nwait 2");
 			Assert.Equal(10000 - 40 - 50 - 100, SaveGame.getKapucha());
