@@ -107,14 +107,15 @@ public class Player
 				}
 			case "pinch":
 				{
-					// Two fingers on either side of the object, moving apart by SPREAD pixels (together when negative).
+					// Two fingers on either side of the object, moving apart by SPREAD pixels (together when negative,
+					// stopping 2 pixels apart: they never cross).
 					int k = w.Length - 2;
 					Vector2 c = Target(string.Join(" ", w, 1, k - 1));
 					float spread = F(w[k]);
 					int n = Math.Max(1, (int)Math.Round(F(w[k + 1]) / Engine.FrameTime));
 					for (int i = 0; i <= n + 1; i++)
 					{
-						float half = 30f + spread * 0.5f * Math.Min(i, n) / n;
+						float half = Math.Max(1f, 30f + spread * 0.5f * Math.Min(i, n) / n);
 						TouchPhase phase = i == 0 ? TouchPhase.Began : i > n ? TouchPhase.Ended : TouchPhase.Moved;
 						Touch a = T(c - new Vector2(half, 0), phase), b = T(c + new Vector2(half, 0), phase);
 						b.fingerId = 1;

@@ -135,7 +135,10 @@ public class CollectionTests
 			Assert.True(cam.CamRotation.y - before > 20f);
 			float far = cam.TheCamera.transform.localPosition.z;
 			g.Run("pinch GalleryPivot 200 0.5\nwait 1");
-			Assert.True(cam.TheCamera.transform.localPosition.z > far + 1f);
+			float near = cam.TheCamera.transform.localPosition.z;
+			Assert.True(near > far + 1f);
+			g.Run("pinch GalleryPivot -300 0.5\nwait 1");
+			Assert.True(cam.TheCamera.transform.localPosition.z < near - 1f);
 			g.Run("tap TakePhoto\nwait 4\ntap Gallery\nwait 4");
 			Assert.Equal("Galeria", Engine.LoadedScene);
 			Assert.False(Hand.instance.gameObject.activeSelf);
@@ -166,6 +169,9 @@ public class CollectionTests
 			Assert.Contains("[device] saved to photo album", output);
 			ValidPng(Path.Combine(g.Data, "Album", "Pottery 1.png"), 1024, 768);
 			Assert.Equal(MenuState.Collection, GameMenu.instance.menu_state);
+			// The game saves under the same name again; the album keeps both photos.
+			g.Run("tap Gallery\nwait 4\ntap TakePhoto2\nwait 4");
+			Assert.Equal(2, Directory.GetFiles(Path.Combine(g.Data, "Album")).Length);
 		}
 	}
 

@@ -1,5 +1,6 @@
 // Stand-in for Prime31's Etcetera device plugin: only what the game calls. Not Prime31's code.
-// Nothing is shown: each call writes one line to standard output saying what it was asked.
+// Nothing is shown: each call writes one line to standard output saying what it was asked. The photo
+// album is the "Album" folder of the data folder: each save adds a photo to it, as a device's album does.
 using System;
 using System.IO;
 
@@ -27,7 +28,7 @@ public static class EtceteraBinding
 
 	/// <summary>
 	/// Copies the file into the "Album" folder inside Application.persistentDataPath (made if
-	/// missing; a file of the same name there is replaced) and prints
+	/// missing; where its name is taken, the copy is numbered: "name (2).png") and prints
 	/// "[device] saved to photo album: path". A file that can't be copied prints
 	/// "[device] could not save to photo album: path (reason)" and throws nothing, as the device
 	/// would only report the failure.
@@ -38,7 +39,10 @@ public static class EtceteraBinding
 		{
 			string album = Path.Combine(UnityEngine.Application.persistentDataPath, "Album");
 			Directory.CreateDirectory(album);
-			File.Copy(path, Path.Combine(album, Path.GetFileName(path)), true);
+			string copy = Path.Combine(album, Path.GetFileName(path));
+			for (int n = 2; File.Exists(copy); n++)
+				copy = Path.Combine(album, Path.GetFileNameWithoutExtension(path) + " (" + n + ")" + Path.GetExtension(path));
+			File.Copy(path, copy);
 		}
 		catch (Exception e) when (e is IOException || e is UnauthorizedAccessException
 			|| e is ArgumentException || e is NotSupportedException)
