@@ -60,16 +60,6 @@ public static class AdBinding
 	{
 		hideShowEvents = shouldFire;
 	}
-
-	/// <summary>
-	/// For tests: no banner, hide/show events off, and no adViewDidChange subscribers.
-	/// </summary>
-	public static void Reset()
-	{
-		bannerShown = false;
-		hideShowEvents = false;
-		AdManager.ClearSubscribers();
-	}
 }
 
 public static class AdManager
@@ -84,11 +74,6 @@ public static class AdManager
 		{
 			handler(shown);
 		}
-	}
-
-	internal static void ClearSubscribers()
-	{
-		adViewDidChange = null;
 	}
 }
 

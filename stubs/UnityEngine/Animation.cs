@@ -6,7 +6,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum WrapMode { Default = 0, Once = 1, Loop = 2, ClampForever = 8 }
 
 	public struct Keyframe
 	{
@@ -41,7 +41,6 @@ namespace UnityEngine
 	{
 		public string functionName;
 		public float time;
-		public AnimationEvent() { }
 		public AnimationEvent(string functionName, float time) { this.functionName = functionName; this.time = time; }
 	}
 
@@ -52,7 +51,6 @@ namespace UnityEngine
 		internal readonly List<AnimationEvent> events = new List<AnimationEvent>();
 		internal readonly List<(string path, Type type, string property, AnimationCurve curve)> curves = new List<(string, Type, string, AnimationCurve)>();
 
-		public AnimationClip() { }
 		public AnimationClip(string name, float length) { this.name = name; this.length = length; }
 
 		public void AddEvent(AnimationEvent e) { events.Add(e); events.Sort((a, b) => a.time.CompareTo(b.time)); }
@@ -68,12 +66,10 @@ namespace UnityEngine
 		public string name;
 		public float time;
 		public float speed = 1f;
-		public float weight = 1f;
 		public WrapMode wrapMode;
 		public bool enabled;
 		internal int generation;
 		internal bool fresh;
-		public float length { get { return clip.length; } }
 		public float normalizedTime
 		{
 			get { return clip.length > 0f ? time / clip.length : 0f; }
@@ -84,14 +80,10 @@ namespace UnityEngine
 	public class Animation : Behaviour
 	{
 		public AnimationClip clip;
-		public bool playAutomatically;
 		public WrapMode wrapMode;
 		readonly List<AnimationState> states = new List<AnimationState>();
 
 		public AnimationState this[string name] { get { return states.Find(s => s.name == name); } }
-		public bool isPlaying { get { return states.Exists(s => s.enabled); } }
-		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
-		public int GetClipCount() { return states.Count; }
 
 		public void AddClip(AnimationClip c, string newName)
 		{
@@ -99,7 +91,6 @@ namespace UnityEngine
 			states.Add(new AnimationState { clip = c, name = newName, wrapMode = c.wrapMode != WrapMode.Default ? c.wrapMode : wrapMode });
 			if (clip == null) clip = c;
 		}
-		public void AddClip(AnimationClip c) { AddClip(c, c.name); }
 
 		public bool Play() { return clip != null && Play(this[clip.name] != null ? clip.name : states[0].name); }
 
@@ -114,7 +105,6 @@ namespace UnityEngine
 		}
 
 		public void Stop() { foreach (AnimationState s in states) Rewind(s); }
-		public void Stop(string name) { AnimationState s = this[name]; if (s != null) Rewind(s); }
 		static void Rewind(AnimationState s) { s.enabled = false; s.time = 0f; s.generation++; }
 
 		internal void CopyClips(Animation source)

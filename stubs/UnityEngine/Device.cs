@@ -5,7 +5,7 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, Menu = 319 }
+	public enum KeyCode { Escape = 27 }
 
 	public struct Touch
 	{
@@ -24,7 +24,6 @@ namespace UnityEngine
 		static Vector3 mouse;
 
 		public static Vector3 acceleration = new Vector3(0f, 0f, -1f);
-		public static bool multiTouchEnabled = true;
 
 		internal static void Reset() { current = new Touch[0]; keys_up.Clear(); mouse = Vector3.zero; acceleration = new Vector3(0f, 0f, -1f); }
 
@@ -52,8 +51,6 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) { return button == 0 && First(TouchPhase.Began, TouchPhase.Moved, TouchPhase.Stationary); }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && First(TouchPhase.Ended, TouchPhase.Canceled); }
 		public static bool GetKeyUp(KeyCode k) { return keys_up.Contains(k); }
-		public static bool GetKeyDown(KeyCode k) { return keys_up.Contains(k); }
-		public static bool GetKey(KeyCode k) { return false; }
 	}
 
 	public static class Time
@@ -61,14 +58,12 @@ namespace UnityEngine
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
 		public static float realtimeSinceStartup { get { return time; } }
-		public static float timeSinceLevelLoad { get { return time; } }
 		public static int frameCount { get; private set; }
-		public static float timeScale = 1f;
 		internal static void Reset() { time = 0f; deltaTime = 0f; frameCount = 0; }
 		internal static void Advance(float dt) { deltaTime = dt; time += dt; frameCount++; }
 	}
 
-	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
+	public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2 }
 
 	public static class Screen
 	{
@@ -81,7 +76,7 @@ namespace UnityEngine
 		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
 	}
 
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum NetworkReachability { NotReachable = 0, ReachableViaLocalAreaNetwork = 2 }
 
 	public enum SystemLanguage
 	{
@@ -91,8 +86,6 @@ namespace UnityEngine
 		Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, Unknown, Hungarian = Hugarian
 	}
 
-	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, IPhonePlayer = 8, Android = 11 }
-
 	public static class Application
 	{
 		public static string persistentDataPath = ".";
@@ -101,8 +94,6 @@ namespace UnityEngine
 		public static int targetFrameRate = -1;
 		public static bool isPlaying { get { return true; } }
 		public static bool isEditor { get { return false; } }
-		public static RuntimePlatform platform { get { return RuntimePlatform.IPhonePlayer; } }
-		public static string loadedLevelName { get { return Engine.LoadedScene; } }
 
 		// The scene is swapped at the end of the frame.
 		public static void LoadLevel(string name) { Engine.LoadLevel(name); }
@@ -114,14 +105,11 @@ namespace UnityEngine
 	{
 		public static string deviceName = "Potter's iPhone";
 		public static string deviceModel = "iPhone";
-		public static string deviceUniqueIdentifier = "0000";
-		public static string operatingSystem = "iPhone OS 5.1";
 	}
 
 	public enum iPhoneGeneration
 	{
-		Unknown, iPhone, iPhone3G, iPhone3GS, iPodTouch1Gen, iPodTouch2Gen, iPodTouch3Gen, iPad1Gen, iPhone4,
-		iPodTouch4Gen, iPad2Gen, iPhone4S, iPad3Gen, iPhone5, iPodTouch5Gen, iPadMini1Gen, iPad4Gen
+		iPhone3GS = 3, iPodTouch3Gen = 6, iPad1Gen = 7, iPhone4 = 8, iPodTouch4Gen = 9, iPhone5 = 13
 	}
 
 	public static class iPhoneSettings
@@ -138,11 +126,8 @@ namespace UnityEngine
 		public static void Log(object message) { System.Console.WriteLine(message); }
 		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Log(message); }
-		public static void LogWarning(object message, Object context) { Log(message); }
 		public static void LogError(object message) { Log(message); }
-		public static void LogError(object message, Object context) { Log(message); }
 		public static void DrawLine(Vector3 start, Vector3 end) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
 	}
 }

@@ -19,7 +19,7 @@ namespace UnityEngine
 		static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<MonoBehaviour> scripts = new List<MonoBehaviour>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
-		static readonly List<(MonoBehaviour who, string method, float at, float repeat)> invokes = new List<(MonoBehaviour, string, float, float)>();
+		static readonly List<(MonoBehaviour who, string method, float at)> invokes = new List<(MonoBehaviour, string, float)>();
 		static readonly List<(Object what, float at)> to_destroy = new List<(Object, float)>();
 		static bool loading;
 		static string pending_level;
@@ -219,17 +219,13 @@ namespace UnityEngine
 			return false;
 		}
 
-		internal static void AddInvoke(MonoBehaviour mb, string method, float delay, float repeat)
+		internal static void AddInvoke(MonoBehaviour mb, string method, float delay)
 		{
-			invokes.Add((mb, method, Time.time + delay, repeat));
+			invokes.Add((mb, method, Time.time + delay));
 		}
-		internal static void CancelInvoke(MonoBehaviour mb, string method)
+		internal static void CancelInvokes(MonoBehaviour mb)
 		{
-			invokes.RemoveAll(i => i.who == mb && (method == null || i.method == method));
-		}
-		internal static bool IsInvoking(MonoBehaviour mb, string method)
-		{
-			return invokes.Exists(i => i.who == mb && i.method == method);
+			invokes.RemoveAll(i => i.who == mb);
 		}
 		static void RunInvokes()
 		{
@@ -238,7 +234,6 @@ namespace UnityEngine
 				if (inv.at > Time.time + 0.0001f || !invokes.Contains(inv)) continue;
 				invokes.Remove(inv);
 				if (!inv.who) continue;
-				if (inv.repeat >= 0f) invokes.Add((inv.who, inv.method, inv.at + Math.Max(inv.repeat, 0.0001f), inv.repeat));
 				if (inv.who.gameObject.activeInHierarchy) Call(inv.who, inv.method);
 			}
 		}
@@ -269,7 +264,6 @@ namespace UnityEngine
 			if (w is WaitForEndOfFrame) return end_of_frame;
 			if (end_of_frame) return false;
 			if (w == null) return true;
-			if (w is WaitForSeconds) return Time.time + 0.0001f >= co.wait_until;
 			if (w is WWW www) return www.isDone;
 			if (w is Coroutine inner) return inner.done;
 			return true;
@@ -296,7 +290,6 @@ namespace UnityEngine
 					object y = e.Current;
 					if (y is IEnumerator nested) { co.stack.Push(nested); continue; }
 					co.waiting = y;
-					if (y is WaitForSeconds ws) co.wait_until = Time.time + ws.seconds;
 					return;
 				}
 				co.done = true;
@@ -370,7 +363,7 @@ namespace UnityEngine
 			{
 				scripts.Remove(mb);
 				StopCoroutines(mb, null);
-				CancelInvoke(mb, null);
+				CancelInvokes(mb);
 			}
 		}
 	}

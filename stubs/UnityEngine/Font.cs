@@ -2,7 +2,7 @@
 
 namespace UnityEngine
 {
-    public enum TextAlignment { Left = 0, Center = 1, Right = 2 }
+    public enum TextAlignment { Left = 0 }
 
     public struct CharacterInfo
     {
@@ -22,7 +22,6 @@ namespace UnityEngine
 
         public FontTextureRebuildCallback textureRebuildCallback { get; set; }
 
-        public Font() { }
         public Font(string name) { this.name = name; }
 
         internal static float Advance(char ch)
@@ -54,10 +53,7 @@ namespace UnityEngine
             return true;
         }
 
-        public bool GetCharacterInfo(char ch, out CharacterInfo info, int size) { return GetCharacterInfo(ch, out info); }
-
         /// <summary>Every glyph is always available, so this does nothing.</summary>
         public void RequestCharactersInTexture(string characters) { }
-        public void RequestCharactersInTexture(string characters, int size) { }
     }
 }

@@ -14,7 +14,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		Transform t;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name, params Type[] types)
 		{
 			this.name = name;
@@ -26,7 +25,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return t; } }
-		public GameObject gameObject { get { return this; } }
 
 		public bool activeSelf { get { return active_self; } }
 		public bool activeInHierarchy
@@ -88,33 +86,15 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in components) if (c.GetType().Name == type) return c;
-			return null;
-		}
-		public Component[] GetComponents(Type type) { return t.GetComponents(type); }
-		public T[] GetComponents<T>() where T : Component { return t.GetComponents<T>(); }
-		public Component GetComponentInChildren(Type type) { return t.GetComponentInChildren(type); }
-		public T GetComponentInChildren<T>() where T : Component { return t.GetComponentInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>() where T : Component { return t.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return t.GetComponentsInChildren<T>(includeInactive); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return t.GetComponentsInChildren(type, includeInactive); }
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
-		public Light light { get { return GetComponent<Light>(); } }
-		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
 
-		public void SendMessage(string methodName) { Messages.Send(this, methodName, null, false, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { Messages.Send(this, methodName, value, true, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { Messages.Send(this, methodName, null, false, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { Messages.Send(this, methodName, value, true, options); }
-		public void BroadcastMessage(string methodName) { Messages.Broadcast(this, methodName, null, false, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object value) { Messages.Broadcast(this, methodName, value, true, SendMessageOptions.RequireReceiver); }
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { Messages.Broadcast(this, methodName, null, false, options); }
 		public void BroadcastMessage(string methodName, object value, SendMessageOptions options) { Messages.Broadcast(this, methodName, value, true, options); }
 
@@ -134,12 +114,6 @@ namespace UnityEngine
 				}
 				if (ok) return go;
 			}
-			return null;
-		}
-		public static GameObject FindWithTag(string tag)
-		{
-			foreach (GameObject go in Engine.SceneObjects())
-				if (go.tag == tag && go.activeInHierarchy) return go;
 			return null;
 		}
 	}

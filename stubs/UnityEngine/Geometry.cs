@@ -22,15 +22,6 @@ namespace UnityEngine
         public float xMax { get { return m_X + m_Width; } set { m_Width = value - m_X; } }
         public float yMax { get { return m_Y + m_Height; } set { m_Height = value - m_Y; } }
 
-        public bool Contains(Vector2 point)
-        {
-            return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-        }
-        public bool Contains(Vector3 point)
-        {
-            return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-        }
-
         public override string ToString()
         {
             CultureInfo c = CultureInfo.InvariantCulture;
@@ -59,15 +50,6 @@ namespace UnityEngine
         }
 
         public void Encapsulate(Vector3 point) { SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point)); }
-        public void Encapsulate(Bounds bounds) { Encapsulate(bounds.min); Encapsulate(bounds.max); }
-
-        public bool Contains(Vector3 point)
-        {
-            Vector3 lo = min, hi = max;
-            return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
-        }
-
-        public bool IntersectRay(Ray ray) { float d; return IntersectRay(ray, out d); }
 
         // Slab test. distance is where the ray enters the box, or 0 when the origin is inside.
         public bool IntersectRay(Ray ray, out float distance)
@@ -106,8 +88,6 @@ namespace UnityEngine
 
         public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
         public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
-
-        public Vector3 GetPoint(float distance) { return m_Origin + m_Direction * distance; }
 
         public override string ToString() { return "Origin: " + m_Origin + ", Dir: " + m_Direction; }
     }

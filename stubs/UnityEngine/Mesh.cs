@@ -122,12 +122,6 @@ namespace UnityEngine
             m_SubMeshes[submesh] = Copy(triangles);
         }
 
-        public int[] GetTriangles(int submesh)
-        {
-            if (submesh < 0 || submesh >= m_SubMeshes.Count) { Error("Failed getting triangles. Submesh index is out of bounds."); return new int[0]; }
-            return Copy(m_SubMeshes[submesh]);
-        }
-
         /// <summary>Drops all vertex data and triangles; the submesh count stays.</summary>
         public void Clear()
         {

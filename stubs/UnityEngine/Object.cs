@@ -14,7 +14,6 @@ namespace UnityEngine
 		public string name { get { return NameOf(); } set { SetName(value); } }
 		internal virtual string NameOf() { return object_name; }
 		internal virtual void SetName(string n) { object_name = n; }
-		public int GetInstanceID() { return instance_id; }
 
 		// A destroyed object, like a missing one, counts as null and false.
 		static bool Dead(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
@@ -36,7 +35,6 @@ namespace UnityEngine
 			o.instance_id = next_id++;
 			return o;
 		}
-		internal void NewId() { instance_id = next_id++; }
 
 		public static void Destroy(Object o) { Destroy(o, 0f); }
 		public static void Destroy(Object o, float t) { if (!Dead(o)) Engine.ScheduleDestroy(o, t); }
@@ -48,13 +46,6 @@ namespace UnityEngine
 		}
 
 		public static Object Instantiate(Object original) { return Cloner.Instantiate(original); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object o = Cloner.Instantiate(original);
-			Transform t = o is GameObject g ? g.transform : (o as Component)?.transform;
-			if (t != null) { t.position = position; t.rotation = rotation; }
-			return o;
-		}
 
 		// Only objects of active GameObjects are found, as in Unity; the array has the asked type.
 		public static Object[] FindObjectsOfType(Type type)
@@ -79,7 +70,6 @@ namespace UnityEngine
 	}
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 
 	[AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }

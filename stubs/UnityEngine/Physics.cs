@@ -7,7 +7,6 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled = true;
-		public bool isTrigger;
 		internal virtual Bounds LocalBox() { return new Bounds(Vector3.zero, Vector3.zero); }
 		public Bounds bounds { get { Bounds b = LocalBox(); return Physics.WorldBox(transform, b.center, b.size); } }
 
@@ -40,14 +39,10 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Vector3 point;
-		public Vector3 normal;
 		public float distance;
 		public Collider collider;
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		public Rigidbody rigidbody { get { return null; } }
 	}
-
-	public class Rigidbody : Component { }
 
 	public static class Physics
 	{
@@ -79,11 +74,6 @@ namespace UnityEngine
 			RaycastHit[] hits = RaycastAll(ray, distance, layerMask);
 			hitInfo = hits.Length > 0 ? hits[0] : new RaycastHit();
 			return hits.Length > 0;
-		}
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-		{
-			return RaycastAll(new Ray(origin, direction), distance, layerMask).Length > 0;
 		}
 	}
 }

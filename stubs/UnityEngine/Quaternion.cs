@@ -41,7 +41,6 @@ namespace UnityEngine
             return new Quaternion(-q.x * inv, -q.y * inv, -q.z * inv, q.w * inv);
         }
 
-        public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
         public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
         {
             Vector3 f = forward.normalized;

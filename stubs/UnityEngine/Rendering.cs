@@ -115,20 +115,12 @@ namespace UnityEngine
 		}
 	}
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-
 	public class TextMesh : Component
 	{
 		public string text = "";
 		public float characterSize = 1f;
-		public int fontSize;
 		public TextAlignment alignment;
-		public TextAnchor anchor;
-		public Font font;
-		public Color color = Color.white;
 	}
-
-	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
 
 	public class Camera : Behaviour
 	{
@@ -136,13 +128,8 @@ namespace UnityEngine
 		public bool orthographic;
 		public float orthographicSize = 5f;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
 		public float depth;
-		public int cullingMask = -1;
-		public Color backgroundColor = Color.black;
-		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 		public RenderTexture targetTexture;
-		public Rect rect = new Rect(0, 0, 1, 1);
 
 		public float fov { get { return fieldOfView; } set { fieldOfView = value; } }
 		public float aspect { get { return (float)pixelWidth / pixelHeight; } }
@@ -219,13 +206,9 @@ namespace UnityEngine
 		}
 	}
 
-	public enum LightType { Spot, Directional, Point }
-
 	public class Light : Behaviour
 	{
 		public Color color = Color.white;
-		public float intensity = 1f;
-		public LightType type = LightType.Directional;
 	}
 
 	public static class RenderSettings
@@ -233,24 +216,16 @@ namespace UnityEngine
 		public static Color ambientLight = Color.gray;
 	}
 
-	public class AudioClip : Object
-	{
-		public float length;
-	}
+	public class AudioClip : Object { }
 
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
 		public float volume = 1f;
-		public float pitch = 1f;
 		public bool mute;
-		public bool loop;
-		public bool playOnAwake = true;
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
-		public void Pause() { isPlaying = false; }
-		public void PlayOneShot(AudioClip c) { }
 	}
 
 	public class ParticleEmitter : Component
@@ -258,16 +233,12 @@ namespace UnityEngine
 		public bool emit = true;
 		public int emitted;
 		public void Emit() { emitted++; }
-		public void Emit(int count) { emitted += count; }
-		public void ClearParticles() { }
 	}
 
 	public static class Gizmos
 	{
 		public static Color color = Color.white;
-		public static Matrix4x4 matrix = Matrix4x4.identity;
 		public static void DrawWireCube(Vector3 center, Vector3 size) { }
-		public static void DrawCube(Vector3 center, Vector3 size) { }
 		public static void DrawWireSphere(Vector3 center, float radius) { }
 		public static void DrawSphere(Vector3 center, float radius) { }
 		public static void DrawLine(Vector3 from, Vector3 to) { }

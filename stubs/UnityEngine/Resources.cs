@@ -10,13 +10,9 @@ namespace UnityEngine
 		readonly byte[] data;
 		public TextAsset(byte[] data) { this.data = data; }
 		public string text { get { return new UTF8Encoding(false).GetString(data).TrimStart('\uFEFF'); } }
-		public byte[] bytes { get { return (byte[])data.Clone(); } }
 	}
 
-	public class AsyncOperation : YieldInstruction
-	{
-		public bool isDone { get { return true; } }
-	}
+	public class AsyncOperation : YieldInstruction { }
 
 	public static class Resources
 	{
@@ -48,12 +44,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static Object Load(string path, System.Type type)
-		{
-			Object o = Load(path);
-			return o != null && type.IsInstanceOfType(o) ? o : null;
-		}
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
-		internal static void Forget() { loaded.Clear(); }
 	}
 }

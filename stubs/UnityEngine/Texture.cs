@@ -6,7 +6,7 @@ using System.IO.Compression;
 namespace UnityEngine
 {
     // Numbers follow Unity's documented enum values.
-    public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7 }
+    public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7 }
 
     public class Texture : Object
     {
@@ -48,8 +48,6 @@ namespace UnityEngine
             if (width < 0 || height < 0) throw new ArgumentException("Texture2D size must not be negative");
             m_Width = width; m_Height = height; m_Format = format;
         }
-
-        public TextureFormat format { get { return m_Format; } }
 
         bool NoAlpha { get { return m_Format == TextureFormat.RGB24 || m_Format == TextureFormat.RGB565; } }
 

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
-
 	public class Transform : Component, IEnumerable
 	{
 		Vector3 local_position = Vector3.zero;
@@ -90,28 +88,12 @@ namespace UnityEngine
 		public Vector3 up { get { return rotation * Vector3.up; } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
-		public Vector3 TransformPoint(Vector3 p) { return localToWorldMatrix.MultiplyPoint3x4(p); }
 		public Vector3 InverseTransformPoint(Vector3 p) { return worldToLocalMatrix.MultiplyPoint3x4(p); }
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
-		public void Rotate(Vector3 eulerAngles) { Rotate(eulerAngles, Space.Self); }
-		public void Rotate(Vector3 eulerAngles, Space relativeTo)
-		{
-			Quaternion q = Quaternion.Euler(eulerAngles);
-			if (relativeTo == Space.Self) local_rotation = local_rotation * q;
-			else rotation = q * rotation;
-		}
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
-		public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
-		public void Rotate(Vector3 axis, float angle, Space relativeTo)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			if (relativeTo == Space.Self) local_rotation = local_rotation * q;
-			else rotation = q * rotation;
-		}
-		public void Translate(Vector3 d) { position += rotation * d; }
-		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
+		// Rotations are about the local axes.
+		public void Rotate(Vector3 eulerAngles) { local_rotation = local_rotation * Quaternion.Euler(eulerAngles); }
+		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
+		public void Rotate(Vector3 axis, float angle) { local_rotation = local_rotation * Quaternion.AngleAxis(angle, axis); }
 		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
 		{

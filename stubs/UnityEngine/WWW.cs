@@ -25,7 +25,6 @@ namespace UnityEngine
 		public string url { get; private set; }
 		public string error { get; private set; }
 		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
 
 		public WWW(string url) : this(url, (byte[])null) { }
 		public WWW(string url, WWWForm form) : this(url, form.data) { }
@@ -57,7 +56,6 @@ namespace UnityEngine
 		}
 
 		public string text { get { return error == null ? new UTF8Encoding(false).GetString(data) : ""; } }
-		public byte[] bytes { get { return (byte[])data.Clone(); } }
 		public Texture2D texture
 		{
 			get
