@@ -12,7 +12,7 @@ namespace UnityEngine
 
 		public static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"); } }
 
-		// Reads the file that the last Save wrote: {"ints": {...}, "floats": {...}, "strings": {...}}.
+		// Reads the file that the last Save wrote: {"ints": {...}, "strings": {...}}.
 		internal static void Load()
 		{
 			values.Clear();
@@ -23,7 +23,6 @@ namespace UnityEngine
 					foreach (JsonProperty p in section.Value.EnumerateObject())
 					{
 						if (section.Name == "ints") values[p.Name] = p.Value.GetInt32();
-						else if (section.Name == "floats") values[p.Name] = p.Value.GetSingle();
 						else values[p.Name] = p.Value.GetString();
 					}
 			}
@@ -35,11 +34,10 @@ namespace UnityEngine
 			var sections = new SortedDictionary<string, SortedDictionary<string, object>>
 			{
 				{ "ints", new SortedDictionary<string, object>(System.StringComparer.Ordinal) },
-				{ "floats", new SortedDictionary<string, object>(System.StringComparer.Ordinal) },
 				{ "strings", new SortedDictionary<string, object>(System.StringComparer.Ordinal) },
 			};
 			foreach (KeyValuePair<string, object> kv in values)
-				sections[kv.Value is int ? "ints" : kv.Value is float ? "floats" : "strings"][kv.Key] = kv.Value;
+				sections[kv.Value is int ? "ints" : "strings"][kv.Key] = kv.Value;
 			JsonSerializerOptions o = new JsonSerializerOptions { WriteIndented = true, Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 			File.WriteAllText(FilePath, JsonSerializer.Serialize(sections, o));
 		}
