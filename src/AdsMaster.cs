@@ -127,6 +127,9 @@ public class AdsMaster : MonoBehaviour {
 		}
 		else
 		{
+			// The banner is gone, so the next request for it creates it again.
+			adDisplayed= false;
+			ad_activatedID= null;
             HideAds();
 		}
 	}

@@ -186,12 +186,12 @@ public class BorderedGUI : MonoBehaviour
 			} break;
 			
 			case (eZaczepienie.LewyDolny): {
-				start.y+= Wymiary.y;
+				start.y-= Wymiary.y;
 			} break;
 			
 			case (eZaczepienie.PrawyDolny): {
 				start.x-= Wymiary.x;
-				start.y+= Wymiary.y;
+				start.y-= Wymiary.y;
 			} break;
 		}
 		

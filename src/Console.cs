@@ -82,11 +82,10 @@ public class Console : MonoBehaviour {
 			  }
 			  
 			MailID = GUI.TextField(new Rect(110,260,30,30) , MailID, 25);
-			  if (GUI.Button(new Rect(0,260,100,30), "Set Mail") && MailID.Length >0)
+			  int v;
+			  // Text that isn't a number sets nothing; the field only limits length to 25 characters.
+			  if (GUI.Button(new Rect(0,260,100,30), "Set Mail") && MailID.Length >0 && int.TryParse(MailID, out v))
 			  {
-				  // int.Parse throws on text that isn't a number, and the field only limits length
-				  // to 25 characters.
-				  int v = int.Parse(MailID);
 				  // Clamped to a valid mail index, then written back to the field so the box shows
 				  // the clamped value.
 				  SaveGame.MaxMail = Mathf.Clamp(v,0,Inventory.instance.mailbox.getMailsNo()-1);
@@ -95,9 +94,8 @@ public class Console : MonoBehaviour {
 				} 
 				
 			  QuestID = GUI.TextField(new Rect(310,260,30,30) , QuestID, 25);
-			  if (GUI.Button(new Rect(200,260,100,30), "Set Quest") && QuestID.Length >0)
+			  if (GUI.Button(new Rect(200,260,100,30), "Set Quest") && QuestID.Length >0 && int.TryParse(QuestID, out v))
 			  {
-				  int v = int.Parse(QuestID);
 				  SaveGame.QuestID = v;
 			  } 
 			if (GUI.Button(new Rect(300,400,200,60), "Load Do Malowania"))
@@ -110,7 +108,7 @@ public class Console : MonoBehaviour {
 			}
 			  if (GUI.Button(new Rect(0,220,110,30), "FullScreen"))
 			  {
-				  Screen.SetResolution(Screen.width,Screen.height,false);
+				  Screen.SetResolution(Screen.width,Screen.height,true);
 			  }
 				if ( GUI.Button(new Rect(130, 60, 150, 30), "Set All Achievements"))
 			 	{

@@ -59,6 +59,8 @@ public class GalleryCameraControl : MonoBehaviour {
 		    if (Input.GetMouseButtonUp(0))
 			    mouse_pressed = false;
         }
+        else
+            mouse_delta = Vector3.zero;
 
         // Dragging adds to angular velocity, not to angle, so the view keeps spinning after
         // release.

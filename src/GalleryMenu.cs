@@ -381,9 +381,13 @@ public class GalleryMenu : MonoBehaviour {
         Texture2D image = new Texture2D(temp_rt.width, temp_rt.height, TextureFormat.RGB24, false);
         
         image.ReadPixels(new Rect(0, 0, temp_rt.width, temp_rt.height), 0, 0);
+        RenderTexture.active = null;
+        PhotoShootCamera.targetTexture = null;
+        RenderTexture.ReleaseTemporary(temp_rt);
 
         // save
         byte[] bytes = image.EncodeToPNG();
+        Destroy(image);
 		string path=SaveGame.GetMasterPath()+FileName;
 		FileStream file = new FileStream(path, FileMode.Create, FileAccess.Write);
         file.Write(bytes, 0, bytes.Length);
@@ -418,8 +422,10 @@ public class GalleryMenu : MonoBehaviour {
         
         // save
         byte[] bytes = image.EncodeToPNG();
+        Destroy(image);
 
 		RenderTexture.active = null; // added to avoid errors 
+		PhotoShootCamera.targetTexture = null;
 		RenderTexture.ReleaseTemporary(temp_rt);
 
 		string imagePath = Application.persistentDataPath;
@@ -437,6 +443,7 @@ public class GalleryMenu : MonoBehaviour {
 		catch (System.Exception e)
 		{
 		 	print("sharePhoto exception: "+e.Message);
+		 	yield break;
 		}
 		
 		

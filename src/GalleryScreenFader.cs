@@ -18,7 +18,7 @@ public class GalleryScreenFader : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// A delay holds the fade; Flash sets none, so it keeps any delay left from before.
+		// A delay holds the fade; Flash clears any delay left from before.
 		if(delay>0)
 		{
 			delay -= Time.deltaTime;
@@ -103,6 +103,7 @@ public class GalleryScreenFader : MonoBehaviour {
 
         renderer.material.SetColor("_Color", c_start);
         renderer.enabled = true;
+		delay=0;
     }
 
 

@@ -301,13 +301,13 @@ public class IDT_RNS : MonoBehaviour {
 		int nV = 0;
 		int nT = 0;
 		
-		vOrigin = GetPosition(0) - transform.position;
+		vOrigin = transform.InverseTransformPoint(GetPosition(0));
 		t += nDelta;
 		
 		for (int i = 0; i < nQuads; i++){
 			if(t > 1)t=1;
 			
-			vPos = GetPosition(t) - transform.position;
+			vPos = transform.InverseTransformPoint(GetPosition(t));
 			vFinalPos = vPos;
 			
 			vFinalPos -= vOrigin;

@@ -53,6 +53,7 @@ public class IDT_RNSRider : MonoBehaviour {
 	}
 
 	public void Play(){
+		enabled = true;
 		if(m_EState == IDT_Enums.ERNSRiderState.STOPPED){
 			m_fCurrentRelativePosition = 0;
 			m_EState = IDT_Enums.ERNSRiderState.PLAYING;
@@ -63,7 +64,7 @@ public class IDT_RNSRider : MonoBehaviour {
 
 	public void Stop(){
 		m_EState = IDT_Enums.ERNSRiderState.STOPPED;
-		// Stop also disables the component, so Play alone will not resume Update.
+		// Stop also disables the component; Play enables it again.
 		enabled = false;
 	}
 

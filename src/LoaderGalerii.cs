@@ -73,6 +73,10 @@ public class LoaderGalerii : MonoBehaviour
 			// The clay texture scale uses 1/num, so a saved height of 0 gives an infinite scale.
 			float num = this.height_control;
 			Materialy materialy2 = Inventory.instance.getInventoryItemByID(this.save.glinka_id);
+			if (materialy2 == null)
+			{
+				materialy2 = Inventory.instance.DefaultGlina;
+			}
 			if (materialy2 != null)
 			{
 				int num2 = 0;
@@ -89,10 +93,6 @@ public class LoaderGalerii : MonoBehaviour
 				this.MeshZFreezowany.renderer.material.SetFloat("_Shininess", materialy2.Shines);
 			}
 			this.MeshZFreezowany.material.SetTexture("_MainTex", BakeCamera.instance.getBakedTexture());
-			if (materialy2 == null)
-			{
-				materialy2 = Inventory.instance.DefaultGlina;
-			}
 			// Skale must have at least as many entries as PunktyKontrolne.
 			for (int k = 0; k != this.PunktyKontrolne.Length; k++)
 			{
@@ -137,8 +137,8 @@ public class LoaderGalerii : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Pastes one saved pattern stripe. Returns early while Znaczek is null, but Znaczek keeps its
-	/// value from earlier calls.
+	/// Pastes one saved pattern stripe. Returns early while Znaczek is null, as it is for an id
+	/// missing from the inventory.
 	/// </summary>
 	public void MakeSaveWzorek(int pozycja_y, int material_id, int pasek_y)
 	{
@@ -210,6 +210,7 @@ public class LoaderGalerii : MonoBehaviour
 		else
 		{
 			this.wybrany_material = null;
+			this.Znaczek = null;
 		}
 	}
 

@@ -74,9 +74,8 @@ public class MainmenuPage : MonoBehaviour
 			if ( SaveGame.instance.getSavedDzbaneksNo() > 0 ) CollectionButton.SetActiveRecursively(true);
 			else CollectionButton.SetActiveRecursively(false);
 			
-			// The page button needs at least four unlocked mails, while onWlotEnd already shows it
-			// at three.
-			if(SaveGame.MaxMail >= 4) PageButton.SetActiveRecursively(true);
+			// The page button needs at least three unlocked mails, as onWlotEnd shows it at three.
+			if(SaveGame.MaxMail >= 3) PageButton.SetActiveRecursively(true);
 			else
 			{
 				switchObjectOff(NewsButton);

@@ -55,8 +55,8 @@ public class MenuSelectorItem : MonoBehaviour
 	private MenuSelector my_selector;
 	
 	/// <summary>
-	/// Cached coin count, kept up to date through SaveGame.onKapuchaChanged while the item is
-	/// enabled.
+	/// Cached coin count, read again on enable and kept up to date through
+	/// SaveGame.onKapuchaChanged while the item is enabled.
 	/// </summary>
 	private int	local_kapucha = 0;
 	
@@ -88,6 +88,7 @@ public class MenuSelectorItem : MonoBehaviour
 	
 	private void OnEnable()
 	{
+		local_kapucha = SaveGame.getKapucha();
 		SaveGame.onKapuchaChanged += onKapuchaChanged;
 	}
 	

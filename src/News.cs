@@ -149,9 +149,9 @@ public class News : MonoBehaviour {
 		yield return www;
 		if (www.error == null)
 		{
-			// A non-numeric reply leaves the TryParse result 0, not -1.
-			version = -1;
-			int.TryParse(www.text,out version);
+			// A non-numeric reply gives -1, as a failed download does.
+			if (!int.TryParse(www.text,out version))
+				version = -1;
 		} 
 		else 
 		{
@@ -199,6 +199,10 @@ public class News : MonoBehaviour {
 			{
 				SetExclamation(true);
 			}
+		}
+		else
+		{
+			renderer.sharedMaterial.SetTexture("_MainTex",defaultTexture);
 		}
 	}
 	

@@ -197,7 +197,8 @@ public class Picker : MonoBehaviour
         WWW www = new WWW("http://www.clayworks.example/public/pots/"+WebSave);
         yield return www;
         TextAsset t= (TextAsset)Resources.Load("_emails/English/mail 20 MedievalPicnic/dzbanek");
-        PlayerPrefs.SetString("TempDzban" , t.text);
+        // The downloaded save is kept; only a failed download falls back to the bundled pot.
+        PlayerPrefs.SetString("TempDzban" , www.error == null ? www.text : t.text);
 
         SaveGame.setCreateState(mode);
         PlayerPrefs.SetInt("QuitWasOK",1);
@@ -1229,6 +1230,7 @@ public class Picker : MonoBehaviour
         else
         {
             wybrany_material = null;
+            Znaczek = null;
         }
     }
 

@@ -21,10 +21,17 @@ public class PosterMaker:MonoBehaviour
 		RenderTexture.ReleaseTemporary(rt);
 		TheCamera.targetTexture=null;
 		byte[] bytes = PNG.IDEncodeToPNG(screenShot);
+		Destroy(screenShot);
 		FileStream f;
 		f=new FileStream(SaveGame.GetMasterPath()+"Poster.png",FileMode.Create,FileAccess.Write);
-		f.Write(bytes,0,bytes.Length);
-		f.Close();
+		try
+		{
+			f.Write(bytes,0,bytes.Length);
+		}
+		finally
+		{
+			f.Close();
+		}
 		bytes=null;
 		
 	}

@@ -59,7 +59,10 @@ public class PushButton : MonoBehaviour {
 			timer = Mathf.Clamp01 (timer);
 			// Push fires once, when the release animation reaches zero.
 			if (timer <= 0.0f && pushed)
+			{
+				pushed = false;
 				Push ();
+			}
 			transform.localScale = org_scale*Mathf.SmoothStep(0.985f,1,1-timer);
 			
 		}

@@ -573,9 +573,9 @@ public class SaveGame : MonoBehaviour {
 
             using(MemoryStream ms = new MemoryStream()) {                        
                 serializer.Serialize(ms, value);
-                // The serializer writes a byte order mark, which ASCII decoding turns into junk;
-                // everything before the first '<' is cut off.
-                serialized = Encoding.ASCII.GetString(ms.ToArray());
+                // The serializer writes UTF-8 with a byte order mark; everything before the first
+                // '<' is cut off.
+                serialized = Encoding.UTF8.GetString(ms.ToArray());
 
                 //deal with System.Text.EncoderFallbackException: Unable to translate Unicode character \uFEFF at index 0 to specified code page.
                 int firstXmlCharacter = serialized.IndexOfAny(new char[] { '<' });

@@ -30,9 +30,8 @@ public class ShopPage : MonoBehaviour {
 		// Starts at 5 so the first refresh runs a few frames after enabling; afterwards Update
 		// refreshes every 2 frames.
 		updater = 5;
-		// Random.Range with ints excludes the upper bound, so the last entry of pictures is never
-		// picked; with one picture this still yields 0.
-		dzbanek_picture_los = Random.Range(0,pictures.Length-1);
+		// Random.Range with ints excludes the upper bound, so any entry of pictures can be picked.
+		dzbanek_picture_los = Random.Range(0,pictures.Length);
 	}
 	void Start () {
 		kapucha = SaveGame.getKapucha();

@@ -52,6 +52,7 @@ public class TextJustify: MonoBehaviour  {
 			else{
 			UpdateText();
 			}
+			if (onTextUpdated != null) onTextUpdated(new Dupa());
 		}
 	}
 	
@@ -168,8 +169,8 @@ public class TextJustify: MonoBehaviour  {
 				}
 				test_width+= spacing;
 				// A word wraps once its width plus a trailing space would reach the box width; a
-				// word wider than the box still lands alone on a line.
-				if (alines[alines.Count-1].width + test_width >= _Bounds.size.x) {
+				// word wider than the box still lands alone on a line, the first one included.
+				if (alines[alines.Count-1].line_words.Count > 0 && alines[alines.Count-1].width + test_width >= _Bounds.size.x) {
 					alines.Add( new sTextLine() );
 				}
 				alines[alines.Count-1].line_words.Add(w);
@@ -347,8 +348,8 @@ public class TextJustify: MonoBehaviour  {
 	{
 		meshFilter = (MeshFilter)GetComponent(typeof(MeshFilter));
 		
-		// A new Mesh is created on every rebuild, and the old one is not destroyed here.
-		mesh= new Mesh();
+		// One Mesh is made at the first rebuild and cleared for each later one.
+		if (mesh == null) mesh= new Mesh();
 		mesh.Clear();
 		
 		mesh.vertices= vertices.ToArray();

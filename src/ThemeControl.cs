@@ -119,8 +119,8 @@ public class ThemeControl : MonoBehaviour
 	{
 		if (fade_in)
 		{
-			// f grows past 1 and the flag is never cleared. Color.Lerp clamps f, so the lights
-			// hold the theme colours.
+			// Color.Lerp clamps f, so the lights hold the theme colours until the volume has also
+			// arrived and the fade-in ends.
 			float f = (Time.time - operation_start_time)/FadeTime;
 			Light1.color = Color.Lerp(light_1, target_theme.Color1, f);
 			Light2.color = Color.Lerp(light_2, target_theme.Color2, f);
@@ -128,6 +128,10 @@ public class ThemeControl : MonoBehaviour
 			// This eases by 8% of the remaining gap each frame, so the speed depends on frame
 			// rate, not on FadeTime.
 			audio.volume = Mathf.Lerp(audio.volume, current_theme.SoundVolume, 0.08f);
+			if (f >= 1 && Mathf.Abs(audio.volume - current_theme.SoundVolume) < 0.01f)
+			{
+				fade_in = false;
+			}
 		}
 		
 		if (fade_out)
@@ -147,8 +151,8 @@ public class ThemeControl : MonoBehaviour
 			audio.volume = Mathf.Lerp(audio.volume, 0, 0.08f);
 			if ((Time.time - operation_start_time)>= FadeTime)
 			{
-				// Fade-in starts 0.1 s later. Until then, fade_out stays true, so this block runs
-				// again each frame and repeats the swap.
+				// Fade-in starts 0.1 s later; the swap below runs once.
+				fade_out = false;
 				Invoke("_FadeIn", 0.1f);
 				if (target_theme.BackgroundTextureName == "bkg_forest")
 				{
@@ -251,16 +255,18 @@ public class ThemeControl : MonoBehaviour
 		}
 		
 		// When the current theme's fade time is zero, the theme switches at once. Lights,
-		// textures, music and the theme type are left as they are.
+		// textures and music are left as they are.
 		if (current_theme.FadeInTime ==0)
 		{
 
 			fade_out = false;
 			current_theme = target_theme;
+			current_theme_type = target_theme_type;
 			
 			return;
 		}
 		
+		fade_in = false;
 		operation_start_time = Time.time;
 		light_1 = Light1.color;
 		light_2 = Light2.color;

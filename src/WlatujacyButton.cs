@@ -42,9 +42,13 @@ public class WlatujacyButton : MonoBehaviour {
 		GUICamera = GameMenu.instance.GUICamera;
 		resetSliderPos();
 		activated = false;
-		// Subscribed in Start and never removed, so a destroyed instance remains in the static
-		// event.
+		// Subscribed in Start and removed in OnDestroy.
 		onToggle += onToggleFunc;
+	}
+	
+	void OnDestroy()
+	{
+		onToggle -= onToggleFunc;
 	}
 	
 	public void resetSliderPos()

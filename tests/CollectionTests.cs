@@ -139,6 +139,25 @@ public class CollectionTests
 			Assert.True(near > far + 1f);
 			g.Run("pinch GalleryPivot -300 0.5\nwait 1");
 			Assert.True(cam.TheCamera.transform.localPosition.z < near - 1f);
+			// A dragging finger joined by a second one: while two touch, the drag spins no more.
+			Touch a = new Touch { position = Player.Target("GalleryPivot"), phase = TouchPhase.Began };
+			Input.SetTouches(new[] { a });
+			Engine.Frame();
+			a.position.x += 40;
+			a.phase = TouchPhase.Moved;
+			Touch b = new Touch { fingerId = 1, position = a.position + new Vector2(150, 0), phase = TouchPhase.Began };
+			Input.SetTouches(new[] { a, b });
+			Engine.Frame();
+			a.phase = b.phase = TouchPhase.Stationary;
+			for (int i = 0; i != 60; i++)
+			{
+				Input.SetTouches(new[] { a, b });
+				Engine.Frame();
+			}
+			Assert.True(Mathf.Abs(cam.CamRotationDelta.y) < 1f);
+			a.phase = b.phase = TouchPhase.Ended;
+			Input.SetTouches(new[] { a, b });
+			g.Run("wait 1");
 			g.Run("tap TakePhoto\nwait 4\ntap Gallery\nwait 4");
 			Assert.Equal("Galeria", Engine.LoadedScene);
 			Assert.False(Hand.instance.gameObject.activeSelf);
@@ -165,8 +184,23 @@ public class CollectionTests
 	{
 		using (Game g = new Game())
 		{
-			string output = g.Run(Game.FirstPot + "\ntap Gallery\nwait 4\ntap TakePhoto2\nwait 4");
+			g.Run(Game.FirstPot);
+			// A later stripe whose pattern the inventory doesn't hold is left empty.
+			DzbanekSave pot = (DzbanekSave)SaveGame.GetObject("Dzban0", typeof(DzbanekSave));
+			pot.save_wzorkow[0].material_id = 31;
+			pot.save_wzorkow[1].material_id = 999;
+			SaveGame.SetObject("Gallery Dzban", pot);
+			g.Run("tap Gallery\nwait 4");
+			LoaderGalerii l = Object.FindObjectOfType(typeof(LoaderGalerii)) as LoaderGalerii;
+			Assert.Equal("pattern_dots", l.Stripes[0].material.GetTexture("_MainTex").name);
+			Assert.Null(l.Stripes[1].material.GetTexture("_MainTex"));
+			string output = g.Run("tap TakePhoto2");
+			// The photo's render target is let go.
+			Assert.Null(RenderTexture.active);
+			Assert.Null(GalleryMenu.instance.PhotoShootCamera.targetTexture);
+			output += g.Run("wait 4");
 			Assert.Contains("[device] saved to photo album", output);
+			Assert.Equal(0, Engine.Exceptions);
 			ValidPng(Path.Combine(g.Data, "Album", "Pottery 1.png"), 1024, 768);
 			Assert.Equal(MenuState.Collection, GameMenu.instance.menu_state);
 			// The game saves under the same name again; the album keeps both photos.

@@ -123,12 +123,19 @@ public class DecorTests
 			string xml = PlayerPrefs.GetString("TempDzban");
 			Assert.Contains("<ornament_id>61</ornament_id>", xml);
 			Assert.Contains("<material_id>31</material_id>", xml);
+			// A later stripe whose pattern the inventory doesn't hold is left empty.
+			DzbanekSave pot = (DzbanekSave)SaveGame.GetObject("TempDzban", typeof(DzbanekSave));
+			int missing = Array.FindIndex(pot.save_wzorkow, row + 1, s => s.material_id == -1);
+			pot.save_wzorkow[missing].material_id = 999;
+			SaveGame.SetObject("TempDzban", pot);
+			PlayerPrefs.Save();
 			using (Game again = g.Restart())
 			{
 				again.Run("wait 1");
 				Assert.Equal(paint, P.TeksturaKolorow.GetPixels());
 				Assert.Equal(row, PatternRow(31));
 				Assert.Equal("pattern_dots", Stripe(row));
+				Assert.Null(Stripe(missing));
 				Assert.Equal(61, P.getSave().ornament_id);
 				Assert.Equal("ornament_handle mesh", P.MeshFilterDzbanka.sharedMesh.name);
 				again.Run("tap Create\nwait 1.5");

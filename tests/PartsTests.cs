@@ -145,6 +145,11 @@ public class PartsTests
 			Assert.InRange(body.transform.localPosition.y, bottom - 1f - 1e-4f, bottom - 0.5f);
 			g.Run("wait 3");
 			Assert.Equal(bottom, body.transform.localPosition.y, 2);
+			// Anchored at its bottom right corner, the frame ends at its position.
+			BorderedGUI b = GameObject.Find("MailFrame").GetComponent<BorderedGUI>();
+			b.Zaczepienie = BorderedGUI.eZaczepienie.PrawyDolny;
+			b.Build();
+			Assert.Equal(new[] { new Vector3(-3f, -3.2f, 0), Vector3.zero }, new[] { frame.vertices[0], frame.vertices[15] });
 		}
 	}
 
@@ -188,6 +193,25 @@ public class PartsTests
 			Assert.NotEqual(s0, spark.position);
 			float off = Enumerable.Range(0, 1001).Min(i => Vector3.Distance(path.GetPosition(i / 1000f), spark.position));
 			Assert.True(off < 0.01f);
+			// A stopped rider plays again.
+			IDT_RNSRider rider = spark.GetComponent<IDT_RNSRider>();
+			rider.Stop();
+			rider.Play();
+			g.Run("wait 0.1");
+			s0 = spark.position;
+			g.Run("wait 0.1");
+			Assert.NotEqual(s0, spark.position);
+			// On a turned and scaled path the strip still runs along the spline.
+			path.transform.localRotation = Quaternion.Euler(0, 0, 30);
+			path.transform.localScale = new Vector3(2, 2, 2);
+			g.Run("menu SparkPath Generate Mesh");
+			Vector3[] strip = path.GetComponent<MeshFilter>().sharedMesh.vertices;
+			Matrix4x4 world = path.transform.localToWorldMatrix;
+			for (int q = 0; q < strip.Length; q += 4)
+			{
+				Vector3 mid = world.MultiplyPoint3x4((strip[q + 2] + strip[q + 3]) / 2);
+				Assert.True(Enumerable.Range(0, 1001).Min(i => Vector3.Distance(path.GetPosition(i / 1000f), mid)) < 0.01f);
+			}
 			Assert.Equal(0, Engine.Exceptions);
 		}
 	}

@@ -84,6 +84,11 @@ public class PotTests
 	{
 		using (Game g = new Game())
 		{
+			// A save keeps letters outside ASCII.
+			DzbanekSave named = new DzbanekSave();
+			named.guid_name = "Dzbanek żółty";
+			SaveGame.SetObject("Named", named);
+			Assert.Equal("Dzbanek żółty", ((DzbanekSave)SaveGame.GetObject("Named", typeof(DzbanekSave))).guid_name);
 			g.Run(Create);
 			Vector3[] before = Scales();
 			g.Run("drag Punkt3 150 0 1");
@@ -141,7 +146,15 @@ public class PotTests
 			g.Run("touch " + (int)burn.x + " " + (int)burn.y);
 			Assert.NotNull(Temp());
 			Assert.Equal(MenuState.Modeling, GameMenu.instance.menu_state);
-			g.Run("release\nwait 3.1");
+			// The music fades out into the kiln's theme.
+			float quietest = 1;
+			g.Run("release");
+			for (int i = 0; i != 93; i++)
+			{
+				g.Run("wait 0.034");
+				quietest = System.Math.Min(quietest, ThemeControl.instance.audio.volume);
+			}
+			Assert.True(quietest < 0.3f, "quietest " + quietest);
 			Assert.Equal(MenuState.Burn, GameMenu.instance.menu_state);
 			Assert.Equal(1, SaveGame.TotalDzbaneksNo);
 			Assert.Contains("[ads] interstitial requested", g.Output);

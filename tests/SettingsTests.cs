@@ -5,9 +5,9 @@ using Xunit;
 
 public class SettingsTests
 {
-	// The mails read up to max_mail 4 (the News button's condition): mail 1 asks for a pot sold at auction.
-	const string ToFourthMail = Game.ReadFirstMail + "\ntap EmailBox\nwait 2\ntap MainMenu\nwait 1\ntap Create\nwait 1\ntap Burn\nwait 9\n" +
-		"tap TakePhoto\nwait 4\ntap Auction\nwait 20\ntap SellDone\nwait 2\ntap EmailBox\nwait 2\ntap MainMenu\nwait 1\ntap EmailBox\nwait 2\ntap MainMenu\nwait 1";
+	// The mails read up to max_mail 3 (the page and News buttons' condition): mail 1 asks for a pot sold at auction.
+	const string ToThirdMail = Game.ReadFirstMail + "\ntap EmailBox\nwait 2\ntap MainMenu\nwait 1\ntap Create\nwait 1\ntap Burn\nwait 9\n" +
+		"tap TakePhoto\nwait 4\ntap Auction\nwait 20\ntap SellDone\nwait 2\ntap EmailBox\nwait 2\ntap MainMenu\nwait 1";
 
 	static T[] All<T>() where T : Object { return Object.FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
 
@@ -88,7 +88,12 @@ public class SettingsTests
 	{
 		using (Game g = new Game())
 		{
-			g.Run(ToFourthMail);
+			g.Run(ToThirdMail);
+			Assert.Equal(3, SaveGame.MaxMail);
+			// The page button shown at the third mail stays.
+			g.Run("wait 1");
+			Assert.Contains("Pottery portal", g.Show());
+			g.Run("tap EmailBox\nwait 2\ntap MainMenu\nwait 1");
 			Assert.Equal(4, SaveGame.MaxMail);
 			// Offline nothing is downloaded and no badge shows.
 			Assert.Null(News.instance.texture);
@@ -187,7 +192,7 @@ public class SettingsTests
 			Assert.Contains("<5>", GUI.Drawn);
 			Assert.Same(Inventory.instance.mailbox.getMail(5), Inventory.instance.current_mail);
 			Assert.Equal(7, SaveGame.QuestID);
-			Assert.False(Screen.fullScreen);
+			Assert.True(Screen.fullScreen);
 			// Offline the download fails at once; the resource pot is loaded for painting and the scene reloads.
 			Picker old = Picker.instance;
 			g.Run("gui Load Do Malowania\nwait 1");
@@ -222,6 +227,10 @@ public class SettingsTests
 			Assert.False(Screen.autorotateToPortrait);
 			g.Run("resume");
 			Assert.True(Screen.autorotateToPortrait);
+			// The ad view takes its banner down; the next page that has one asks for it again.
+			g.Run("tap Create\nwait 1");
+			AdBinding.destroyAdBanner();
+			Assert.Contains("[ads] banner shown", g.Run("tap Burn\nwait 1"));
 			Assert.Equal(0, Engine.Exceptions);
 		}
 	}
