@@ -22,15 +22,9 @@ public class PosterMaker:MonoBehaviour
 		TheCamera.targetTexture=null;
 		byte[] bytes = PNG.IDEncodeToPNG(screenShot);
 		Destroy(screenShot);
-		FileStream f;
-		f=new FileStream(SaveGame.GetMasterPath()+"Poster.png",FileMode.Create,FileAccess.Write);
-		try
+		using(FileStream f=new FileStream(SaveGame.GetMasterPath()+"Poster.png",FileMode.Create,FileAccess.Write))
 		{
 			f.Write(bytes,0,bytes.Length);
-		}
-		finally
-		{
-			f.Close();
 		}
 		bytes=null;
 		

@@ -157,6 +157,7 @@ public class CollectionTests
 			Assert.True(Mathf.Abs(cam.CamRotationDelta.y) < 1f);
 			a.phase = b.phase = TouchPhase.Ended;
 			Input.SetTouches(new[] { a, b });
+			Engine.Frame();
 			g.Run("wait 1");
 			g.Run("tap TakePhoto\nwait 4\ntap Gallery\nwait 4");
 			Assert.Equal("Galeria", Engine.LoadedScene);
