@@ -250,14 +250,14 @@ public class GameMenu : MonoBehaviour
 
 				if(SaveGame.getCreateState() == 0)
 				{
-					SaveGame.setCreateState(1);
+					SaveGame.setCreateState(CreateState.Create);
 				}
-				if(SaveGame.getCreateState() == 1)
+				if(SaveGame.getCreateState() == CreateState.Create)
 				{
 					SwithTo(ModelingPage,Themes.NIC);
 					Picker.instance.ActivateMode(ToolMode.Gniecenie);
 				}
-				if(SaveGame.getCreateState() == 2)
+				if(SaveGame.getCreateState() == CreateState.Edit)
 				{
 					SwithTo(PaintingPage,Themes.NIC);
 					Picker.instance.ActivateMode(ToolMode.Malowanie);
@@ -686,7 +686,7 @@ public class GameMenu : MonoBehaviour
 			if(SaveGame.FarbyNo != 0 || SaveGame.WzorkiNo != 0 || SaveGame.OrnamentsNo != 0)
 			{
 				SwithTo(PaintingPage,Themes.Malowanie);
-				SaveGame.setCreateState(2);
+				SaveGame.setCreateState(CreateState.Edit);
 				Picker.instance.ActivateMode(ToolMode.Malowanie);
 				OrderPreview.instance.UpdatePodobienswo();
 				OrderPrev.ActivateOrder();
@@ -702,11 +702,11 @@ public class GameMenu : MonoBehaviour
 	{
 		if(button_id == Buttons.Back) 
 		{ 
-			if(SaveGame.getCreateState() == 1)
+			if(SaveGame.getCreateState() == CreateState.Create)
 			{
 				SwithTo(ModelingPage,Themes.NIC);
 			}
-			if(SaveGame.getCreateState() == 2)
+			if(SaveGame.getCreateState() == CreateState.Edit)
 			{
 				SwithTo(PaintingPage,Themes.NIC);
 			}

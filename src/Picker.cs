@@ -1356,7 +1356,7 @@ public class Picker : MonoBehaviour
             {
                 Wypal(true); 
             }
-            else if (SaveGame.getCreateState() == 2)
+            else if (SaveGame.getCreateState() == CreateState.Edit)
             {
                 Wypal(true);
             }

@@ -78,7 +78,7 @@ public class ThemeControl : MonoBehaviour
 		fade_in = false;
 		
 		// Create state 2 opens on the painting theme; "Start In Collection" overrides both.
-		if (SaveGame.getCreateState() == 2)
+		if (SaveGame.getCreateState() == CreateState.Edit)
 		{
 			current_theme = MalowanieTheme;
 		}
@@ -228,7 +228,7 @@ public class ThemeControl : MonoBehaviour
 		}
 		if (next_theme == Themes.Gniecenie)
 		{
-			if (SaveGame.getCreateState() == 2)
+			if (SaveGame.getCreateState() == CreateState.Edit)
 			{
 				target_theme = MalowanieTheme;
 			}

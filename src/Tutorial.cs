@@ -33,8 +33,8 @@ public class Tutorial:MonoBehaviour
 	
 	void Update()
 	{
-		// The tutorial waits while in demo mode or the zero tool mode.
-		if(Picker.instance.tool_mode==ToolMode.Demo||Picker.instance.tool_mode==0)
+		// The tutorial waits while in demo mode or with no tool.
+		if(Picker.instance.tool_mode==ToolMode.Demo||Picker.instance.tool_mode==ToolMode.None)
 			return;
 		if(tutorial_state==0)
 		{
