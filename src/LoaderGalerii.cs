@@ -43,54 +43,51 @@ public class LoaderGalerii : MonoBehaviour
 	{
 		this.FillTexture(this.TeksturaKolorow, Color.white);
 		XmlSerializer xmlSerializer = new XmlSerializer(typeof(DzbanekSave));
-		object obj = null;
 		using (StringReader stringReader = new StringReader(this.data))
 		{
-			obj = xmlSerializer.Deserialize(stringReader);
+			this.save = (DzbanekSave)xmlSerializer.Deserialize(stringReader);
 		}
-		this.save = (DzbanekSave)obj;
 		if (this.save != null)
 		{
 			this.height_control = this.save.height;
 			SaveGame.setLastEditedSaveID(this.save.save_id);
-			Materialy materialy = Inventory.instance.getInventoryItemByID(this.save.ornament_id);
-			if (materialy != null)
+			Materialy ornament = Inventory.instance.getInventoryItemByID(this.save.ornament_id);
+			if (ornament != null)
 			{
-				Materialy_Ornament materialy_Ornament = (Materialy_Ornament)materialy.gameObject.GetComponent(typeof(Materialy_Ornament));
-				this.MeshFilterDzbanka.sharedMesh = materialy_Ornament.Mesh;
-				SkinnedMesh.instance.Szew = materialy_Ornament.GetSzew();
+				Materialy_Ornament ornament_mesh = (Materialy_Ornament)ornament.gameObject.GetComponent(typeof(Materialy_Ornament));
+				this.MeshFilterDzbanka.sharedMesh = ornament_mesh.Mesh;
+				SkinnedMesh.instance.Szew = ornament_mesh.GetSzew();
 			}
 			// Point 1 sits at 0.9 of the saved height, and each later point repeats the step from
 			// point 0 to point 1. For example, height 2 puts point 1 at y = 1.8.
 			Vector3 localPosition = this.PunktyKontrolne[1].localPosition;
 			localPosition.y = this.height_control * 0.9f;
 			this.PunktyKontrolne[1].localPosition = localPosition;
-			Vector3 localPosition2 = this.PunktyKontrolne[1].localPosition - this.PunktyKontrolne[0].localPosition;
+			Vector3 step = this.PunktyKontrolne[1].localPosition - this.PunktyKontrolne[0].localPosition;
 			for (int i = 2; i != this.PunktyKontrolne.Length; i++)
 			{
-				this.PunktyKontrolne[i].localPosition = this.PunktyKontrolne[i - 1].localPosition + localPosition2;
+				this.PunktyKontrolne[i].localPosition = this.PunktyKontrolne[i - 1].localPosition + step;
 			}
-			// The clay texture scale uses 1/num, so a saved height of 0 gives an infinite scale.
-			float num = this.height_control;
-			Materialy materialy2 = Inventory.instance.getInventoryItemByID(this.save.glinka_id);
-			if (materialy2 == null)
+			// The clay texture scale uses 1/height, so a saved height of 0 gives an infinite scale.
+			float height = this.height_control;
+			Materialy glina = Inventory.instance.getInventoryItemByID(this.save.glinka_id);
+			if (glina == null)
 			{
-				materialy2 = Inventory.instance.DefaultGlina;
+				glina = Inventory.instance.DefaultGlina;
 			}
-			if (materialy2 != null)
+			if (glina != null)
 			{
-				int num2 = 0;
 				// bump_id is clamped separately against each array, so the burned and bump arrays
 				// may differ in length.
-				num2 = Mathf.Clamp(this.save.bump_id, 0, materialy2.TeksturaBurnedName.Length - 1);
-				this.GlinaMaterial.SetTexture("_MainTex", (Texture2D)Resources.Load("_brushes/" + materialy2.TeksturaBurnedName[num2]));
-				this.GlinaMaterial.SetTextureScale("_MainTex", new Vector2(1f, -(1f / num)));
-				num2 = Mathf.Clamp(this.save.bump_id, 0, materialy2.TeksturaBump.Length - 1);
-				this.MeshZFreezowany.renderer.material.SetTexture("_BumpMap", (Texture2D)Resources.Load("_brushes/" + materialy2.TeksturaBump[num2]));
-				this.MeshZFreezowany.renderer.material.SetTextureScale("_MainTex", new Vector2(1f, num));
-				this.MeshZFreezowany.renderer.material.SetTextureOffset("_MainTex", new Vector2(0f, 1f - num));
-				this.MeshZFreezowany.renderer.material.SetColor("_SpecColor", materialy2.Specular);
-				this.MeshZFreezowany.renderer.material.SetFloat("_Shininess", materialy2.Shines);
+				int index = Mathf.Clamp(this.save.bump_id, 0, glina.TeksturaBurnedName.Length - 1);
+				this.GlinaMaterial.SetTexture("_MainTex", (Texture2D)Resources.Load("_brushes/" + glina.TeksturaBurnedName[index]));
+				this.GlinaMaterial.SetTextureScale("_MainTex", new Vector2(1f, -(1f / height)));
+				index = Mathf.Clamp(this.save.bump_id, 0, glina.TeksturaBump.Length - 1);
+				this.MeshZFreezowany.renderer.material.SetTexture("_BumpMap", (Texture2D)Resources.Load("_brushes/" + glina.TeksturaBump[index]));
+				this.MeshZFreezowany.renderer.material.SetTextureScale("_MainTex", new Vector2(1f, height));
+				this.MeshZFreezowany.renderer.material.SetTextureOffset("_MainTex", new Vector2(0f, 1f - height));
+				this.MeshZFreezowany.renderer.material.SetColor("_SpecColor", glina.Specular);
+				this.MeshZFreezowany.renderer.material.SetFloat("_Shininess", glina.Shines);
 			}
 			this.MeshZFreezowany.material.SetTexture("_MainTex", BakeCamera.instance.getBakedTexture());
 			// Skale must have at least as many entries as PunktyKontrolne.
@@ -146,7 +143,7 @@ public class LoaderGalerii : MonoBehaviour
 		{
 			material_id = 200;
 		}
-		Materialy materialy = Inventory.instance.getInventoryItemByID(material_id);
+		Materialy znaczek = Inventory.instance.getInventoryItemByID(material_id);
 		this.SetZnaczek(Inventory.instance.getInventoryItemByID(material_id), false);
 		if (this.Znaczek == null)
 		{
@@ -158,7 +155,7 @@ public class LoaderGalerii : MonoBehaviour
 		if (this.save.version == 0)
 		{
 			pos_y--;
-			this.PasteTexturePasek(pos_y, materialy.Height - pasek_y - 1);
+			this.PasteTexturePasek(pos_y, znaczek.Height - pasek_y - 1);
 		}
 		else
 		{
@@ -173,14 +170,14 @@ public class LoaderGalerii : MonoBehaviour
 	/// </summary>
 	private void PasteTexturePasek(int pos_y, int pasek_y)
 	{
-		float num = 0f;
-		float num2 = 1f / (float)this.wybrany_material.Height;
-		num += num2 * (float)pasek_y;
+		float rozstaw = 0f;
+		float rozmiar = 1f / this.wybrany_material.Height;
+		rozstaw += rozmiar * pasek_y;
 		if (pos_y >= 0 && pos_y <= 31)
 		{
 			this.Stripes[pos_y].material.SetTexture("_MainTex", this.Znaczek);
-			this.Stripes[pos_y].material.SetTextureOffset("_MainTex", new Vector2(0f, 1f - num));
-			this.Stripes[pos_y].material.SetTextureScale("_MainTex", new Vector2(this.wybrany_material.TilingX, -num2));
+			this.Stripes[pos_y].material.SetTextureOffset("_MainTex", new Vector2(0f, 1f - rozstaw));
+			this.Stripes[pos_y].material.SetTextureScale("_MainTex", new Vector2(this.wybrany_material.TilingX, -rozmiar));
 		}
 	}
 
@@ -203,7 +200,6 @@ public class LoaderGalerii : MonoBehaviour
 			}
 			else
 			{
-				Materialy_Ornament materialy_Ornament = (Materialy_Ornament)nowy_znaczek.gameObject.GetComponent(typeof(Materialy_Ornament));
 				this.save.ornament_id = nowy_znaczek.id;
 			}
 		}
@@ -227,14 +223,14 @@ public class LoaderGalerii : MonoBehaviour
 	/// </summary>
 	private void FillTexture(Texture2D tex, Color col)
 	{
-		Color[] array = new Color[tex.width];
+		Color[] row = new Color[tex.width];
 		for (int i = 0; i != tex.width; i++)
 		{
-			array[i] = col;
+			row[i] = col;
 		}
 		for (int j = 0; j != tex.height; j++)
 		{
-			tex.SetPixels(0, j, tex.width, 1, array);
+			tex.SetPixels(0, j, tex.width, 1, row);
 		}
 		tex.Apply(false);
 	}
