@@ -8,26 +8,26 @@ public class Materialy : MonoBehaviour
 	/// </summary>
 	public void UpdateSize()
 	{
-		Texture2D texture2D = (Texture2D)Resources.Load("_brushes/" + this.TeksturaName);
-		if (texture2D)
+		Texture2D texture = (Texture2D)Resources.Load("_brushes/" + this.TeksturaName);
+		if (texture)
 		{
-			this.TilingX = 512f / (float)texture2D.width;
-			int num = Mathf.FloorToInt((float)texture2D.height / 16f);
-			float num2 = (float)num / (float)this.Height;
-			this.TilingX = (float)Mathf.RoundToInt(this.TilingX * num2);
+			this.TilingX = 512f / texture.width;
+			int rows = Mathf.FloorToInt(texture.height / 16f);
+			float repeats = (float)rows / this.Height;
+			this.TilingX = Mathf.RoundToInt(this.TilingX * repeats);
 		}
 	}
 
 	[ContextMenu("Update Size 1")]
 	public void UpdateSize1()
 	{
-		Texture2D texture2D = (Texture2D)Resources.Load("_brushes/" + this.TeksturaName);
-		if (texture2D)
+		Texture2D texture = (Texture2D)Resources.Load("_brushes/" + this.TeksturaName);
+		if (texture)
 		{
-			this.TilingX = 512f / (float)texture2D.width;
-			this.Height = Mathf.FloorToInt((float)texture2D.height / 16f);
-			int num = this.Height / 1;
-			this.TilingX = (float)Mathf.RoundToInt(this.TilingX * (float)num);
+			this.TilingX = 512f / texture.width;
+			this.Height = Mathf.FloorToInt(texture.height / 16f);
+			int repeats = this.Height / 1;
+			this.TilingX = Mathf.RoundToInt(this.TilingX * repeats);
 			this.Height = 1;
 		}
 	}
@@ -35,13 +35,13 @@ public class Materialy : MonoBehaviour
 	[ContextMenu("Update Size 2")]
 	public void UpdateSize2()
 	{
-		Texture2D texture2D = (Texture2D)Resources.Load("_brushes/" + this.TeksturaName);
-		if (texture2D)
+		Texture2D texture = (Texture2D)Resources.Load("_brushes/" + this.TeksturaName);
+		if (texture)
 		{
-			this.TilingX = 512f / (float)texture2D.width;
-			this.Height = Mathf.FloorToInt((float)texture2D.height / 16f);
-			float num = (float)this.Height / 2f;
-			this.TilingX = (float)Mathf.RoundToInt(this.TilingX * num);
+			this.TilingX = 512f / texture.width;
+			this.Height = Mathf.FloorToInt(texture.height / 16f);
+			float repeats = this.Height / 2f;
+			this.TilingX = Mathf.RoundToInt(this.TilingX * repeats);
 			this.Height = 2;
 		}
 	}
@@ -49,13 +49,13 @@ public class Materialy : MonoBehaviour
 	[ContextMenu("Update Size 3")]
 	public void UpdateSize3()
 	{
-		Texture2D texture2D = (Texture2D)Resources.Load("_brushes/" + this.TeksturaName);
-		if (texture2D)
+		Texture2D texture = (Texture2D)Resources.Load("_brushes/" + this.TeksturaName);
+		if (texture)
 		{
-			this.TilingX = 512f / (float)texture2D.width;
-			this.Height = Mathf.FloorToInt((float)texture2D.height / 16f);
-			float num = (float)this.Height / 3f;
-			this.TilingX = (float)Mathf.RoundToInt(this.TilingX * num);
+			this.TilingX = 512f / texture.width;
+			this.Height = Mathf.FloorToInt(texture.height / 16f);
+			float repeats = this.Height / 3f;
+			this.TilingX = Mathf.RoundToInt(this.TilingX * repeats);
 			this.Height = 3;
 		}
 	}
@@ -63,13 +63,13 @@ public class Materialy : MonoBehaviour
 	[ContextMenu("Update Size 4")]
 	public void UpdateSize4()
 	{
-		Texture2D texture2D = (Texture2D)Resources.Load("_brushes/" + this.TeksturaName);
-		if (texture2D)
+		Texture2D texture = (Texture2D)Resources.Load("_brushes/" + this.TeksturaName);
+		if (texture)
 		{
-			this.TilingX = 512f / (float)texture2D.width;
-			this.Height = Mathf.FloorToInt((float)texture2D.height / 16f);
-			float num = (float)this.Height / 4f;
-			this.TilingX = (float)Mathf.RoundToInt(this.TilingX * num);
+			this.TilingX = 512f / texture.width;
+			this.Height = Mathf.FloorToInt(texture.height / 16f);
+			float repeats = this.Height / 4f;
+			this.TilingX = Mathf.RoundToInt(this.TilingX * repeats);
 			this.Height = 4;
 		}
 	}
@@ -77,13 +77,13 @@ public class Materialy : MonoBehaviour
 	[ContextMenu("Update Size 5")]
 	public void UpdateSize5()
 	{
-		Texture2D texture2D = (Texture2D)Resources.Load("_brushes/" + this.TeksturaName);
-		if (texture2D)
+		Texture2D texture = (Texture2D)Resources.Load("_brushes/" + this.TeksturaName);
+		if (texture)
 		{
-			this.TilingX = 512f / (float)texture2D.width;
-			this.Height = Mathf.FloorToInt((float)texture2D.height / 16f);
-			float num = (float)this.Height / 5f;
-			this.TilingX = (float)Mathf.RoundToInt(this.TilingX * num);
+			this.TilingX = 512f / texture.width;
+			this.Height = Mathf.FloorToInt(texture.height / 16f);
+			float repeats = this.Height / 5f;
+			this.TilingX = Mathf.RoundToInt(this.TilingX * repeats);
 			this.Height = 5;
 		}
 	}
@@ -91,13 +91,13 @@ public class Materialy : MonoBehaviour
 	[ContextMenu("Update Size 6")]
 	public void UpdateSize6()
 	{
-		Texture2D texture2D = (Texture2D)Resources.Load("_brushes/" + this.TeksturaName);
-		if (texture2D)
+		Texture2D texture = (Texture2D)Resources.Load("_brushes/" + this.TeksturaName);
+		if (texture)
 		{
-			this.TilingX = 512f / (float)texture2D.width;
-			this.Height = Mathf.FloorToInt((float)texture2D.height / 16f);
-			float num = (float)this.Height / 6f;
-			this.TilingX = (float)Mathf.RoundToInt(this.TilingX * num);
+			this.TilingX = 512f / texture.width;
+			this.Height = Mathf.FloorToInt(texture.height / 16f);
+			float repeats = this.Height / 6f;
+			this.TilingX = Mathf.RoundToInt(this.TilingX * repeats);
 			this.Height = 6;
 		}
 	}
@@ -105,13 +105,13 @@ public class Materialy : MonoBehaviour
 	[ContextMenu("Update Size 7")]
 	public void UpdateSize7()
 	{
-		Texture2D texture2D = (Texture2D)Resources.Load("_brushes/" + this.TeksturaName);
-		if (texture2D)
+		Texture2D texture = (Texture2D)Resources.Load("_brushes/" + this.TeksturaName);
+		if (texture)
 		{
-			this.TilingX = 512f / (float)texture2D.width;
-			this.Height = Mathf.FloorToInt((float)texture2D.height / 16f);
-			float num = (float)this.Height / 7f;
-			this.TilingX = (float)Mathf.RoundToInt(this.TilingX * num);
+			this.TilingX = 512f / texture.width;
+			this.Height = Mathf.FloorToInt(texture.height / 16f);
+			float repeats = this.Height / 7f;
+			this.TilingX = Mathf.RoundToInt(this.TilingX * repeats);
 			this.Height = 7;
 		}
 	}
@@ -119,13 +119,13 @@ public class Materialy : MonoBehaviour
 	[ContextMenu("Update Size 8")]
 	public void UpdateSize8()
 	{
-		Texture2D texture2D = (Texture2D)Resources.Load("_brushes/" + this.TeksturaName);
-		if (texture2D)
+		Texture2D texture = (Texture2D)Resources.Load("_brushes/" + this.TeksturaName);
+		if (texture)
 		{
-			this.TilingX = 512f / (float)texture2D.width;
-			this.Height = Mathf.FloorToInt((float)texture2D.height / 16f);
-			float num = (float)this.Height / 8f;
-			this.TilingX = (float)Mathf.RoundToInt(this.TilingX * num);
+			this.TilingX = 512f / texture.width;
+			this.Height = Mathf.FloorToInt(texture.height / 16f);
+			float repeats = this.Height / 8f;
+			this.TilingX = Mathf.RoundToInt(this.TilingX * repeats);
 			this.Height = 8;
 		}
 	}
