@@ -69,15 +69,15 @@ public class MailBox : MonoBehaviour
 	/// </summary>
 	public void AddMail(string aMailName)
 	{
-		int num = this.FindMailIndexByName(aMailName);
-		if (num != -1)
+		int index = this.FindMailIndexByName(aMailName);
+		if (index != -1)
 		{
-			string text = PlayerPrefs.GetString("UnlockedEmails");
-			text = text + num.ToString() + ",";
-			PlayerPrefs.SetString("UnlockedEmails", text);
+			string unlocked = PlayerPrefs.GetString("UnlockedEmails");
+			unlocked = unlocked + index.ToString() + ",";
+			PlayerPrefs.SetString("UnlockedEmails", unlocked);
 			MailBox.MailsNo++;
 			PlayerPrefs.SetInt(aMailName, 1);
-			this.mail_box[num].Unlocked = true;
+			this.mail_box[index].Unlocked = true;
 		}
 	}
 
@@ -86,15 +86,15 @@ public class MailBox : MonoBehaviour
 	/// </summary>
 	public void InsertAfterCurrentMail(string aMailName)
 	{
-		int num = this.FindMailIndexByName(aMailName);
-		if (num != -1)
+		int index = this.FindMailIndexByName(aMailName);
+		if (index != -1)
 		{
-			this.mail_box[num].Unlocked = true;
-			string @string = PlayerPrefs.GetString("UnlockedEmails");
-			if (@string != string.Empty)
+			this.mail_box[index].Unlocked = true;
+			string unlocked = PlayerPrefs.GetString("UnlockedEmails");
+			if (unlocked != string.Empty)
 			{
-				@string = @string + num.ToString() + ",";
-				PlayerPrefs.SetString("UnlockedEmails", @string);
+				unlocked = unlocked + index.ToString() + ",";
+				PlayerPrefs.SetString("UnlockedEmails", unlocked);
 				MailBox.MailsNo++;
 			}
 		}
@@ -112,26 +112,26 @@ public class MailBox : MonoBehaviour
 	/// </summary>
 	public Email getMail(int aIndex)
 	{
-		string text = PlayerPrefs.GetString("UnlockedEmails");
-		if (text != string.Empty)
+		string unlocked = PlayerPrefs.GetString("UnlockedEmails");
+		if (unlocked != string.Empty)
 		{
-			string text2 = string.Empty;
-			int num = 0;
-			for (int i = 0; i < text.Length; i++)
+			string entry = string.Empty;
+			int position = 0;
+			for (int i = 0; i < unlocked.Length; i++)
 			{
-				if (text[i] == ',')
+				if (unlocked[i] == ',')
 				{
-					if (num == aIndex)
+					if (position == aIndex)
 					{
-						aIndex = int.Parse(text2);
+						aIndex = int.Parse(entry);
 						break;
 					}
-					text2 = string.Empty;
-					num++;
+					entry = string.Empty;
+					position++;
 				}
 				else
 				{
-					text2 += text[i];
+					entry += unlocked[i];
 				}
 			}
 		}
@@ -151,14 +151,14 @@ public class MailBox : MonoBehaviour
 		{
 			return;
 		}
-		string text = "0123456789";
+		string characters = "0123456789";
 		for (int i = 0; i != this.mail_box.Length; i++)
 		{
-			text += TextManager.GetStringByID(this.mail_box[i].TrescID);
-			text += this.mail_box[i].getOdpowiedz();
-			text += this.mail_box[i].getOdpowiedzNegatywna();
+			characters += TextManager.GetStringByID(this.mail_box[i].TrescID);
+			characters += this.mail_box[i].getOdpowiedz();
+			characters += this.mail_box[i].getOdpowiedzNegatywna();
 		}
-		this.EmailFont.RequestCharactersInTexture(text);
+		this.EmailFont.RequestCharactersInTexture(characters);
 	}
 
 	public Email getCurrentMail()

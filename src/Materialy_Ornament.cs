@@ -11,40 +11,38 @@ public class Materialy_Ornament : MonoBehaviour
 	private void FindSzew()
 	{
 		Vector3[] vertices = this.Mesh.vertices;
-		int[] array = new int[vertices.Length];
-		List<int> list = new List<int>();
-		for (int i = 0; i != array.Length; i++)
+		int[] marked = new int[vertices.Length];
+		List<int> groups = new List<int>();
+		for (int i = 0; i != marked.Length; i++)
 		{
-			array[i] = 0;
+			marked[i] = 0;
 		}
 		for (int j = 0; j != vertices.Length; j++)
 		{
-			if (array[j] == 0)
+			if (marked[j] == 0)
 			{
-				Vector3 vector = vertices[j];
-				bool flag = false;
+				bool found = false;
 				for (int k = 0; k != vertices.Length; k++)
 				{
-					Vector3 vector2 = vertices[k];
-					if (j != k && Vector3.Distance(vector, vector2) < 0.01f)
+					if (j != k && Vector3.Distance(vertices[j], vertices[k]) < 0.01f)
 					{
-						list.Add(k);
-						flag = true;
+						groups.Add(k);
+						found = true;
 						// Marked vertices are not used to start another group.
-						array[k] = 1;
+						marked[k] = 1;
 					}
 				}
-				if (flag)
+				if (found)
 				{
-					list.Add(j);
-					list.Add(-1);
+					groups.Add(j);
+					groups.Add(-1);
 				}
 			}
 		}
-		this.Szew = new int[list.Count];
-		for (int l = 0; l != list.Count; l++)
+		this.Szew = new int[groups.Count];
+		for (int l = 0; l != groups.Count; l++)
 		{
-			this.Szew[l] = list[l];
+			this.Szew[l] = groups[l];
 		}
 	}
 

@@ -217,8 +217,7 @@ public static class TextManager
 		TextManager.selected_language = lang.ToString();
 		PlayerPrefs.SetString("SelectedLanguage", TextManager.selected_language);
 		TextManager.LoadLanguage();
-		TextSettings[] array = UnityEngine.Object.FindObjectsOfType(typeof(TextSettings)) as TextSettings[];
-		foreach (TextSettings textSettings in array)
+		foreach (TextSettings textSettings in UnityEngine.Object.FindObjectsOfType(typeof(TextSettings)) as TextSettings[])
 		{
 			textSettings.UpdateLanguage();
 		}

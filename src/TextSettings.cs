@@ -32,10 +32,10 @@ public class TextSettings : MonoBehaviour
 		this.textMesh_just = (TextJustify)base.gameObject.GetComponent(typeof(TextJustify));
 		if (this.textMesh)
 		{
-			string stringByID = TextManager.GetStringByID(this.textID);
-			if (!string.IsNullOrEmpty(stringByID))
+			string text = TextManager.GetStringByID(this.textID);
+			if (!string.IsNullOrEmpty(text))
 			{
-				this.textMesh.text = stringByID;
+				this.textMesh.text = text;
 				// Kept as the format template that FormatText fills in.
 				this.org_text = this.textMesh.text;
 				if (TextManager.getSelectedLanguage() == SystemLanguage.Japanese.ToString())
@@ -68,11 +68,11 @@ public class TextSettings : MonoBehaviour
 		}
 		if (this.textMesh_just)
 		{
-			string stringByID2 = TextManager.GetStringByID(this.textID);
-			if (!string.IsNullOrEmpty(stringByID2))
+			string text = TextManager.GetStringByID(this.textID);
+			if (!string.IsNullOrEmpty(text))
 			{
-				this.textMesh_just.text = stringByID2;
-				this.org_text = stringByID2;
+				this.textMesh_just.text = text;
+				this.org_text = text;
 			}
 		}
 	}
