@@ -46,7 +46,7 @@ public class Burn : MonoBehaviour
 	void StartBurning()
 	{
 		// An interstitial is only preloaded when no banner is showing.
-		if ((bool)IDAdsManager.instance)
+		if (IDAdsManager.instance)
 		if (!AdsMaster.adDisplayed)
 		{
 			IDAdsManager.instance.RequestInterstital();
@@ -77,7 +77,7 @@ public class Burn : MonoBehaviour
 	
 	void EmitFXEmitters(GameObject root)
 	{
-		if ((bool)root)
+		if (root)
 		{
 			ParticleEmitter[] ems= root.GetComponentsInChildren<ParticleEmitter>(true);
 			for (int i=0; i!=ems.Length; i++)
@@ -89,7 +89,7 @@ public class Burn : MonoBehaviour
 	
 	public void SwitchFXEmitters(GameObject root, bool new_mode)
 	{
-		if ((bool)root)
+		if (root)
 		{
 			ParticleEmitter[] ems= root.GetComponentsInChildren<ParticleEmitter>(true);
 			for (int i=0; i!=ems.Length; i++)
@@ -124,7 +124,7 @@ public class Burn : MonoBehaviour
 	
 	void onWylotEnd()
 	{
-		if ((bool)IDAdsManager.instance)
+		if (IDAdsManager.instance)
 		if (!AdsMaster.adDisplayed)
 		{
 			IDAdsManager.instance.DisplayInterstitial();

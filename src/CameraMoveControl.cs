@@ -33,7 +33,7 @@ public class CameraMoveControl : MonoBehaviour
 			height= Screen.height;
 			// Height divided by width, rounded to 2 places. 640x960 gives 1.5, which falls in the
 			// 23.5 band.
-			float aspect= (float)System.Math.Round((float)height/(float)width,2);
+			float aspect= (float)System.Math.Round((float)height/width,2);
 			
 			if (aspect <= 1.34f)
 			{

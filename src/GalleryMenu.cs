@@ -406,7 +406,7 @@ public class GalleryMenu : MonoBehaviour {
 
 		int h=720;
 		// Keeps the screen's aspect ratio at 720 pixels tall; for example 1136x640 gives 1278x720.
-		int w=(int)(h*((float)Screen.width/(float)Screen.height));
+		int w=(int)(h*((float)Screen.width/Screen.height));
 
 		RenderTexture temp_rt = RenderTexture.GetTemporary(w, h, 24);
         PhotoShootCamera.targetTexture = temp_rt;

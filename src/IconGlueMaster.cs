@@ -75,7 +75,7 @@ public class IconGlueMaster:MonoBehaviour
 			
 			// Inactive children are included so hidden icons are already placed when they are
 			// shown.
-			IconGlue[] ig=(IconGlue[])gameObject.GetComponentsInChildren<IconGlue>(true);
+			IconGlue[] ig=gameObject.GetComponentsInChildren<IconGlue>(true);
 			for(int i=0,j=ig.Length;i!=j;i++)
 			{
 				ig[i].UpdateLepy(GUICamera);	
@@ -97,7 +97,7 @@ public class IconGlueMaster:MonoBehaviour
 	
 	void ManualInit()
 	{
-		IconGlue[] ig=(IconGlue[])gameObject.GetComponentsInChildren<IconGlue>(true);
+		IconGlue[] ig=gameObject.GetComponentsInChildren<IconGlue>(true);
 		for(int i=0,j=ig.Length;i!=j;i++)
 		{
 			ig[i].ManualInit();

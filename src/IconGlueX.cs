@@ -20,7 +20,7 @@ public class IconGlueX:MonoBehaviour
 	{
 		if(!IconRenderer)
 		{
-			IconRenderer=(Renderer)renderer;
+			IconRenderer=renderer;
 		}
 		UpdateLepy();
 	}

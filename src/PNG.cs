@@ -59,13 +59,12 @@ public class PNG : MonoBehaviour {
             int len = 0;
             for (int n = 0; n < 4; n++)
             {
-                len += (((int)PNG_FILE[offset + n]) << ((8 * (3 - n)) & 0xff));
+                len += (PNG_FILE[offset + n] << ((8 * (3 - n)) & 0xff));
             }
 
-            uint c = 0;
-            c = update_crc((uint)0xffffffff, PNG_FILE, offset + 4, 4);
-            c = update_crc((uint)c, PNG_FILE, offset + 8, len);
-            c = c ^ (uint)0xffffffff;
+            uint c = update_crc(0xffffffff, PNG_FILE, offset + 4, 4);
+            c = update_crc(c, PNG_FILE, offset + 8, len);
+            c = c ^ 0xffffffff;
 
             PNG_FILE[offset + 4 + 4 + len + 0] = (byte)((c >> 24) & 0xff);
             PNG_FILE[offset + 4 + 4 + len + 1] = (byte)((c >> 16) & 0xff);

@@ -951,7 +951,7 @@ public class Picker : MonoBehaviour
         float rozstaw = 0.0f;
         // Each stripe shows a 1/Height slice of the brush texture, with a negative scale to flip
         // it vertically. Example: for Height 4, row i uses offset 1 - i*0.25 and scale -0.25.
-        float rozmiar = (float)(1.0f) / wybrany_material.Height;
+        float rozmiar = 1.0f / wybrany_material.Height;
         for (int i = 0; i != wybrany_material.Height; i++)
         {
             // Rows outside 0..31 are skipped but still counted, so a pattern hanging off the top
@@ -971,7 +971,7 @@ public class Picker : MonoBehaviour
     private void PasteTexturePasek(int pos_y, int pasek_y)
     {
         float rozstaw = 0.0f;
-        float rozmiar = (float)(1.0f) / wybrany_material.Height;
+        float rozmiar = 1.0f / wybrany_material.Height;
         rozstaw += rozmiar * pasek_y;
         if (pos_y >= 0 && pos_y <= 31)
         {
