@@ -40,10 +40,5 @@ public class AutoResolutionGUI : MonoBehaviour
 		
 		// Width relative to 1024, so 512 pixels gives 0.5.
 		StrechX= (float)Screen.width / 1024;
-		
-		
-		Vector3 s= new Vector3(orginal_scale.x* StrechX, orginal_scale.y* StrechX, orginal_scale.z* StrechX);
-		
-		
 	}
 }

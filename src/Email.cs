@@ -93,8 +93,6 @@ public class Email : MonoBehaviour {
     {
         string current_object = gameObject.name;
         string path = "_emails/English/" + current_object + "/" + file_name;
-        Object the_file = Resources.Load(path);
-        
         // This throws when no text asset exists at the path under this object's name.
         return ((TextAsset)Resources.Load(path)).text;
     }

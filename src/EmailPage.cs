@@ -61,11 +61,9 @@ public class EmailPage : MonoBehaviour {
         {
             PlayerPrefs.SetInt("UnlockQuests", 1);
         }
-		string msg = mail.getTresc();
 		From.text = mail.getFrom();
 		Topic.text = mail.getTopic();
-        string body = string.Empty;
-        body = mail.getTresc();
+        string body = mail.getTresc();
         
 	    if(mail.isPhoto)
 	    {

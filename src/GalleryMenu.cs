@@ -62,8 +62,7 @@ public class GalleryMenu : MonoBehaviour {
         super_tutorial_step = PlayerPrefs.GetInt("SuperTutorialStep", 0);
 
         // just in case NOT in play mode
-        Object[] obj = Object.FindObjectsOfType(typeof(IconGlueMaster));
-        GlueMasters = (IconGlueMaster[])obj;
+        GlueMasters = (IconGlueMaster[])Object.FindObjectsOfType(typeof(IconGlueMaster));
     }
 
 	// Use this for initialization

@@ -64,8 +64,7 @@ public class GameMenu : MonoBehaviour
 		collection_mode = false;
 		instant_camera_move = false;
 
-		UnityEngine.Object[] GlueIconsArr = GameObject.FindObjectsOfType(typeof(IconGlueMaster));
-		GlueMasters = (IconGlueMaster[])GlueIconsArr;
+		GlueMasters = (IconGlueMaster[])GameObject.FindObjectsOfType(typeof(IconGlueMaster));
 	}
 	// Use this for initialization
 	void  Start () 
@@ -769,8 +768,7 @@ public class GameMenu : MonoBehaviour
 			EnterCollectionMode(true);
 			burnController.NormalFX.SetActiveRecursively(false);
 			MenuSelector selector = (MenuSelector)CollectionPage.GetComponentInChildren(typeof(MenuSelector));
-			SaveGame instance = SaveGame.instance;
-			instance.FillCollectionSelector(selector);
+			SaveGame.instance.FillCollectionSelector(selector);
 			selector.manualSelectCollectionItem(SaveGame.getLastEditedSaveID());
 			SaveGame.instance.SheduleLoadCollectionDzban(selector.getSelectionID());
 			

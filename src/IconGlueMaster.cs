@@ -31,8 +31,6 @@ public class IconGlueMaster:MonoBehaviour
 	void Awake ()
 	{
 		_UpdateMe=false;
-		float diag=Mathf.Sqrt(Mathf.Pow(Screen.width,2)+Mathf.Pow(Screen.height,2))/Mathf.Max(11.0f,Screen.dpi);
-		
 	}
 	
 	void Update ()

@@ -231,8 +231,7 @@ public class OrderPreview : MonoBehaviour
 			return 0;
 		}
         float res = 0;
-        float height_res = 1;
-        height_res = Mathf.Abs(ordered.height - Picker.instance.height_control) * 0.5f;//konwersja
+        float height_res = Mathf.Abs(ordered.height - Picker.instance.height_control) * 0.5f;//konwersja
 
         for (int i = 0; i != ordered.Skale.Length; ++i)
         {

@@ -631,10 +631,6 @@ public class Picker : MonoBehaviour
         float dist = 0.0f;
         Vector3 znaczek_pos = Vector3.zero;
 
-        int pot_uv_value = 0;
-
-        pot_uv_value = 16;
-
         if (wybrany_material == null || malowanie_mode == MalowanieMode.None) return;
 
         ClearMarker();

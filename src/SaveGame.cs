@@ -198,7 +198,6 @@ public class SaveGame : MonoBehaviour {
         for (int i = 0; i != SaveIDs.Count; i++)
         {
             int save_id = SaveIDs[i];
-            String png_path = GetMasterPath() + "Dzban" + save_id + ".png";
             if (PlayerPrefs.HasKey(("Dzban" + save_id)))
             {
                 selector.AddCollectionItem(save_id);
@@ -479,8 +478,7 @@ public class SaveGame : MonoBehaviour {
     {
         // Base folder for jug images; names are joined to it directly, so it keeps the trailing
         // slash.
-        String path = Application.persistentDataPath+"/";
-        return path;
+        return Application.persistentDataPath+"/";
     }
     
     /// <summary>
@@ -497,11 +495,10 @@ public class SaveGame : MonoBehaviour {
             if (File.Exists(path))
             {
                 FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read);
-                long nFileLen = fs.Length;
                 byte[] bFile = new Byte[fs.Length];
                 // Casting to int limits reads to files under 2 GB; a single Read is assumed to
                 // fill the buffer.
-                long numread = fs.Read(bFile, 0, (int)fs.Length);
+                fs.Read(bFile, 0, (int)fs.Length);
                 fs.Close();
                 return_tex.LoadImage(bFile);
                 bFile = null;

@@ -257,12 +257,9 @@ public class Sell : MonoBehaviour {
 					
 					
 					
-					int price = 0;
-					int height1 = mat.Height;
-					
 					// Cost capped at 1000, times 7-12%, divided by pattern height; a height of 0
 					// gives an infinite result.
-					price = Mathf.CeilToInt ( Mathf.Min(mat.Cena,1000)*(Random.Range (0.07f, 0.12f))*(1.0f/height1));
+					int price = Mathf.CeilToInt ( Mathf.Min(mat.Cena,1000)*(Random.Range (0.07f, 0.12f))*(1.0f/mat.Height));
 					
 					ornamenty += price;
 				
