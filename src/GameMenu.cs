@@ -907,10 +907,10 @@ public class GameMenu : MonoBehaviour
 		{
 			glue.UpdateMe = true;
 		}
-		Vector3 temp3 = GUICameraHandler.transform.position;
-		temp3.x = target.transform.position.x;
-		temp3.y = target.transform.position.y;
-		GUICameraHandler.transform.position = temp3;
+		Vector3 new_position = GUICameraHandler.transform.position;
+		new_position.x = target.transform.position.x;
+		new_position.y = target.transform.position.y;
+		GUICameraHandler.transform.position = new_position;
 	}
 }
 public class LanguageFlag : MonoBehaviour

@@ -133,8 +133,8 @@ public class IconGlue : MonoBehaviour
 		else
 		{
 			Gizmos.color = Color.blue;
-			Bounds xxx = getBounds();
-			Gizmos.DrawWireCube(xxx.center,xxx.size);
+			Bounds bounds = getBounds();
+			Gizmos.DrawWireCube(bounds.center,bounds.size);
 			
 		}
 	}
@@ -156,9 +156,9 @@ public class IconGlue : MonoBehaviour
 		{
 			if (renderer == null)
 			{
-				Bounds xxx = VirtualBounds;
-				xxx.center = transform.position;
-				return xxx;
+				Bounds bounds = VirtualBounds;
+				bounds.center = transform.position;
+				return bounds;
 			}
 			else
 			{

@@ -297,10 +297,10 @@ public class MenuSelector : MonoBehaviour
 		for(int i = 0; i != itemsy_selectora.Count; i++)
 		{
 			GameObject item = itemsy_selectora[i];
-			MenuSelectorItem toto = item.GetComponent<MenuSelectorItem>();
-			if(toto && !toto.isSold())
+			MenuSelectorItem msi = item.GetComponent<MenuSelectorItem>();
+			if(msi && !msi.isSold())
 			{
-				toto.setSelectorID(itemCount, false);
+				msi.setSelectorID(itemCount, false);
 				itemCount++;
 			}
 		}
@@ -322,8 +322,7 @@ public class MenuSelector : MonoBehaviour
 		// Resources are not destroyed.
 		for(int i = 0; i != textury_do_wywalenia.Count; i++)
 		{
-			Texture2D __texture = textury_do_wywalenia[i];
-			DestroyImmediate(__texture);
+			DestroyImmediate(textury_do_wywalenia[i]);
 		}
 		textury_do_wywalenia.Clear();
 		
@@ -377,8 +376,8 @@ public class MenuSelector : MonoBehaviour
 		
 		name = TextManager.GetStringByID(name);
 		
-		TextSettings desu = (TextSettings)msi.Podpis.GetComponent(typeof(TextSettings));
-		desu.UpdateLanguage();		
+		TextSettings podpis_settings = (TextSettings)msi.Podpis.GetComponent(typeof(TextSettings));
+		podpis_settings.UpdateLanguage();		
 		msi.setName(name);
 		msi.setSelector(this);
 		msi.setSelectorID(itemsy_selectora.Count, true);
@@ -416,8 +415,8 @@ public class MenuSelector : MonoBehaviour
 		msi.Category = category;
 		
 		name = TextManager.GetStringByID(name);
-		TextSettings desu = (TextSettings)msi.Podpis.GetComponent(typeof(TextSettings));
-		desu.UpdateLanguage();		
+		TextSettings podpis_settings = (TextSettings)msi.Podpis.GetComponent(typeof(TextSettings));
+		podpis_settings.UpdateLanguage();		
 		msi.setName(name);
 		msi.setSelector(this);
 		msi.setSelectorID(itemsy_selectora.Count, true);
@@ -520,10 +519,10 @@ public class MenuSelector : MonoBehaviour
 	{
 		// Returns true also for an empty strip.
 		bool last_item = true;
-		foreach(GameObject toto in itemsy_selectora)
+		foreach(GameObject item in itemsy_selectora)
 		{
-			MenuSelectorItem go = toto.GetComponent<MenuSelectorItem>();
-			if(!go.isSold())
+			MenuSelectorItem msi = item.GetComponent<MenuSelectorItem>();
+			if(!msi.isSold())
 				last_item = false;
 		}
 		return last_item;

@@ -169,13 +169,13 @@ public class MenuSelectorItem : MonoBehaviour
 		}
 		
 		// The slot position is selector_id × itemWidth, e.g. slot 3 × 0.7 = 2.1.
-		float swieetAdr = (selector_id * my_selector.itemWidth);
+		float slot_x = (selector_id * my_selector.itemWidth);
 		
 		
-		if(Mathf.Abs(transform.localPosition.x - swieetAdr) > 0.01f)
+		if(Mathf.Abs(transform.localPosition.x - slot_x) > 0.01f)
 		{
 			Vector3 positions = transform.localPosition;
-			positions.x = swieetAdr;
+			positions.x = slot_x;
 			transform.localPosition = Vector3.Lerp(transform.localPosition, positions, 0.05f);
 		}
 	}
@@ -254,10 +254,10 @@ public class MenuSelectorItem : MonoBehaviour
 		
 		if(update_position)
 		{
-			float swieetAdr = (selector_id * my_selector.itemWidth);
+			float slot_x = (selector_id * my_selector.itemWidth);
 
 			Vector3 positions = transform.localPosition;
-			positions.x = swieetAdr;
+			positions.x = slot_x;
 			transform.localPosition = positions;
 		}
 	}

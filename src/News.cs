@@ -44,9 +44,7 @@ public class News : MonoBehaviour {
 		// The default picture stays until picture, link and version are all valid.
 		renderer.sharedMaterial.SetTexture("_MainTex",defaultTexture);
 		
-		NetworkReachability er = Application.internetReachability;
-		
-		if (er != NetworkReachability.NotReachable)
+		if (Application.internetReachability != NetworkReachability.NotReachable)
 		{
 			StartCoroutine( DownloadPic() );
 			StartCoroutine( DownloadVer() );

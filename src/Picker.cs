@@ -421,7 +421,7 @@ public class Picker : MonoBehaviour
                 if (prev_pick_distance < max_pick)
                 {
                     float len_diff = dist - prev_pick_distance;
-                    float dupa = 0.6f;
+                    float widen_speed = 0.6f;
                     // Moving outward widens the pot and moving inward narrows it, by 0.6 per
                     // second plus a little random wobble. When the distance stays still, x and z
                     // are pulled toward each other so the section rounds out.
@@ -429,13 +429,13 @@ public class Picker : MonoBehaviour
                     {
                         if (len_diff > 0)
                         {
-                            scale.x += (dupa * Time.deltaTime)  + (UnityEngine.Random.value - 0.5f) * 0.012f;
-                            scale.z += (dupa * Time.deltaTime)  + (UnityEngine.Random.value - 0.5f) * 0.012f;
+                            scale.x += (widen_speed * Time.deltaTime)  + (UnityEngine.Random.value - 0.5f) * 0.012f;
+                            scale.z += (widen_speed * Time.deltaTime)  + (UnityEngine.Random.value - 0.5f) * 0.012f;
                         }
                         else
                         {
-                            scale.x -= (dupa * Time.deltaTime) + (UnityEngine.Random.value - 0.5f) * 0.012f;
-                            scale.z -= (dupa * Time.deltaTime) + (UnityEngine.Random.value - 0.5f) * 0.012f;
+                            scale.x -= (widen_speed * Time.deltaTime) + (UnityEngine.Random.value - 0.5f) * 0.012f;
+                            scale.z -= (widen_speed * Time.deltaTime) + (UnityEngine.Random.value - 0.5f) * 0.012f;
                         }
                     }
                     else
@@ -1407,15 +1407,15 @@ public class Picker : MonoBehaviour
     {
         // The texture is filled one row at a time from a single row buffer, followed by one Apply
         // without mipmaps.
-        Color[] lol = new Color[tex.width];
+        Color[] row = new Color[tex.width];
         for (int i = 0; i != tex.width; i++)
         {
-            lol[i] = col;
+            row[i] = col;
         }
 
         for (int i = 0; i != tex.height; i++)
         {
-            tex.SetPixels(0, i, tex.width, 1, lol);
+            tex.SetPixels(0, i, tex.width, 1, row);
         }
         tex.Apply(false);
     }

@@ -54,13 +54,13 @@ public class ShopPage : MonoBehaviour {
 		{
 			updater = 2;
 			int k = SaveGame.getKapucha();
-			MenuSelectorItem ee = Inventory.instance.getItemToBuy();
-			if (ee == null)
+			MenuSelectorItem item_to_buy = Inventory.instance.getItemToBuy();
+			if (item_to_buy == null)
 			{
 				BuyButton.BroadcastMessage("TurnOff",SendMessageOptions.DontRequireReceiver);
 			}else{
 				// Buy is offered only when the item is affordable and not permanently disabled.
-				if (ee.getZnaczek().Cena <= k && ee.permanent_disabled == false)
+				if (item_to_buy.getZnaczek().Cena <= k && item_to_buy.permanent_disabled == false)
 				{
 					BuyButton.SetActiveRecursively(true);
 				}else{
