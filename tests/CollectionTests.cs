@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 11-14 and 30-35: the collection, the auction and the gallery.
+// The collection, the auction and the gallery.
 public class CollectionTests
 {
 	// From the collection: one more pot, fired and photographed.
@@ -33,7 +33,7 @@ public class CollectionTests
 	}
 
 	[Fact]
-	public void Job11_ReadyPotIsSavedAndTheGalleryLoads()
+	public void ReadyPotIsSavedAndTheGalleryLoads()
 	{
 		using (Game g = new Game())
 		{
@@ -49,7 +49,7 @@ public class CollectionTests
 	}
 
 	[Fact]
-	public void Job12_CollectionListsThePotsAndATapLoadsAnother()
+	public void CollectionListsThePotsAndATapLoadsAnother()
 	{
 		using (Game g = new Game())
 		{
@@ -69,7 +69,7 @@ public class CollectionTests
 	}
 
 	[Fact]
-	public void Job13_FullCollectionDeletesPotsUntilTheMainMenu()
+	public void FullCollectionDeletesPotsUntilTheMainMenu()
 	{
 		using (Game g = new Game())
 		{
@@ -88,7 +88,7 @@ public class CollectionTests
 	}
 
 	[Fact]
-	public void Job14_AuctionSellsThePotThenBackToCollectionOrMenu()
+	public void AuctionSellsThePotThenBackToCollectionOrMenu()
 	{
 		using (Game g = new Game())
 		{
@@ -112,7 +112,7 @@ public class CollectionTests
 	}
 
 	[Fact]
-	public void Job30_GalleryRebuildsThePotSpinsItAndShowsTheHandOnce()
+	public void GalleryRebuildsThePotSpinsItAndShowsTheHandOnce()
 	{
 		using (Game g = new Game())
 		{
@@ -167,7 +167,7 @@ public class CollectionTests
 	}
 
 	[Fact]
-	public void Job31_PhotoIsAValidPngAndThePotIsListed()
+	public void PhotoIsAValidPngAndThePotIsListed()
 	{
 		using (Game g = new Game())
 		{
@@ -181,7 +181,7 @@ public class CollectionTests
 	}
 
 	[Fact]
-	public void Job32_AlbumGetsAPngFromTheGalleryOpenedFromTheCollection()
+	public void AlbumGetsAPngFromTheGalleryOpenedFromTheCollection()
 	{
 		using (Game g = new Game())
 		{
@@ -211,7 +211,7 @@ public class CollectionTests
 	}
 
 	[Fact]
-	public void Job33_ChangeBackgroundGoesRoundTheBackgrounds()
+	public void ChangeBackgroundGoesRoundTheBackgrounds()
 	{
 		using (Game g = new Game())
 		{
@@ -227,7 +227,7 @@ public class CollectionTests
 	}
 
 	[Fact]
-	public void Job34_ExitAndEscapeLeaveTheGalleryButNotBeforeThePhoto()
+	public void ExitAndEscapeLeaveTheGalleryButNotBeforeThePhoto()
 	{
 		using (Game g = new Game())
 		{
@@ -243,7 +243,7 @@ public class CollectionTests
 	}
 
 	[Fact]
-	public void Job35_PrintShopAsksForItsSceneThatHoldsNoCode()
+	public void PrintShopAsksForItsSceneThatHoldsNoCode()
 	{
 		using (Game g = new Game())
 		{

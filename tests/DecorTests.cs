@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// Jobs 7 to 10: colour bands, pattern stripes, ornaments and undo on a fired pot, with things bought in the shop.
+// Colour bands, pattern stripes, ornaments and undo on a fired pot, with things bought in the shop.
 public class DecorTests
 {
 	const string Paint = "tap Farby\nwait 1\ntap paint_blue\nwait 0.5\ntap Buy\nwait 1\n";

@@ -7,7 +7,7 @@ using System.Xml.Serialization;
 using UnityEngine;
 using Xunit;
 
-// Jobs 36 to 40: justified text, the PNG writer, the GUI and effect parts, the editor tools, the bug report.
+// Justified text, the PNG writer, the GUI and effect parts, the editor tools, the bug report.
 public class PartsTests
 {
 	const string ToBurn = Game.ReadFirstMail + "\ntap Create\nwait 1\ntap Burn\nwait 1";

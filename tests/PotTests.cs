@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 1-6, 26 and 27: start, create, shape, reset, clay, firing, back key, pause/quit/resume.
+// Start, create, shape, reset, clay, firing, back key, pause/quit/resume.
 public class PotTests
 {
 	const string Create = Game.ReadFirstMail + "\ntap Create\nwait 1";
