@@ -100,11 +100,6 @@ public class SkinnedMesh:MonoBehaviour
 		
 		for(int i=0,j=boneMatrices.Length;i!=j;i++)
 		{
-			Vector3 p=Vector3.zero;
-			Matrix4x4 m=skin.bones[i].localToWorldMatrix*mesh.bindposes[i];
-			p.x=m[0];
-			p.y=m[10];
-			p.z=m[13];
 			// A -1 seed makes the first Freeze see movement, so the vertices are built at least
 			// once.
 			boneMatrices_prev[i]=-Vector3.one;
@@ -140,7 +135,6 @@ public class SkinnedMesh:MonoBehaviour
 		if(vertices_in==null)
 			return;
 		
-		int i=0;
 		{
 			
 		for(var j=0;j!=vertices_in.Length;j++)
@@ -186,9 +180,7 @@ public class SkinnedMesh:MonoBehaviour
 		if(divider>0.001f)
 		{
 		
-			Matrix4x4 def=Matrix4x4.identity;
 			Vector3 r;
-			Vector4 ua;
 			Vector4 xyz=Vector4.zero;
 
 		for(int i=0,j=vertices_in.Length;i<j;i++)
@@ -294,7 +286,6 @@ public class SkinnedMesh:MonoBehaviour
 				}
 				yield return null;
 			}
-			var while_secure=0;
 			
 			for(var ni=0;ni!=normals_target.Length;ni++)
 			{
