@@ -20,9 +20,6 @@ public class CameraPivotMove : MonoBehaviour {
 		float ClampLow=-ClampX, ClampHigh=0;
 		Vector3 accel_new=Vector3.zero;
 
-		ClampLow=-ClampX;
-		ClampHigh=0;
-
 		// Device z is about -1 when lying flat, so 1+z starts near zero and grows as the top edge
 		// tilts up.
 		accel_new.x=-(1+Input.acceleration.z);

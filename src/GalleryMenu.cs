@@ -77,10 +77,9 @@ public class GalleryMenu : MonoBehaviour {
 			ExitButton.SetActiveRecursively(false);
 		}
 
-		float version=0;
 		string[] version_str=(UnityEngine.iPhoneSettings.systemVersion).Split('.');
 		// Fallback of 3 when the system version string cannot be parsed.
-		version=3f;
+		float version=3f;
 		try{
 			if(version_str.Length>1)
 			{
@@ -323,8 +322,6 @@ public class GalleryMenu : MonoBehaviour {
         RenderTexture temp_rt = RenderTexture.GetTemporary(256, 256, 24);
         PhotoShootCamera.targetTexture = temp_rt;
         PhotoShootCamera.Render();
-
-        int PictureNr=SaveGame.getSaveID();
 
 		// The file name comes from the pot's gallery ID, so taking a new photo overwrites the old
 		// file.

@@ -56,14 +56,14 @@ public class UniversalSlider : MonoBehaviour {
 			Vector3 wPoint = camera.ScreenToWorldPoint(Input.mousePosition);
 			// Vertical drag distance since the last frame; it is scaled by speedFactor here and
 			// again when applied.
-			float velocityX = (wPoint.y - touchPoint.y) * speedFactor;
+			float velocityY = (wPoint.y - touchPoint.y) * speedFactor;
 			touchPoint = wPoint;
 			Vector3 nPos = ObjectToSlide.transform.localPosition;
-			nPos.y += velocityX * speedFactor;
+			nPos.y += velocityY * speedFactor;
 			// While dragging, the content may overshoot the limits by granica before being
 			// clamped.
 			nPos.y = Mathf.Clamp(nPos.y,minY-granica,maxY+granica);
-			velocity = velocityX;
+			velocity = velocityY;
 			ObjectToSlide.transform.localPosition = nPos;
 		}
 		
@@ -74,7 +74,7 @@ public class UniversalSlider : MonoBehaviour {
 		
 		if (!grabed)
 		{
-			float velocityX = velocity;
+			float velocityY = velocity;
 			
 			Vector3 nPos = ObjectToSlide.transform.localPosition;
 			
@@ -92,7 +92,7 @@ public class UniversalSlider : MonoBehaviour {
 			}
 			// Momentum decays by 8% per frame; the move uses the value read before the decay.
 			velocity*= 0.92f;
-			nPos.y += velocityX * speedFactor;
+			nPos.y += velocityY * speedFactor;
 			
 			ObjectToSlide.transform.localPosition = nPos;
 		}

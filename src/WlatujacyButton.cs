@@ -8,7 +8,7 @@ using System;
 public class WlatujacyButton : MonoBehaviour {
 	
 	private Camera GUICamera;
-	private Vector3 orginal_photo_pos;
+	private Vector3 orginal_pos;
 	
 	public float DlugoscWylotu;
 	
@@ -30,7 +30,7 @@ public class WlatujacyButton : MonoBehaviour {
 	
 	void RefreshAspectRatio()
 	{
-		orginal_photo_pos = transform.localPosition;
+		orginal_pos = transform.localPosition;
 	}
 	
 	void Awake()
@@ -53,7 +53,7 @@ public class WlatujacyButton : MonoBehaviour {
 	
 	public void resetSliderPos()
 	{
-		transform.localPosition = orginal_photo_pos;
+		transform.localPosition = orginal_pos;
 		slide_x = 0.0f;
 		slide_target = 0.0f;
 		if (text)
