@@ -144,7 +144,7 @@ public class LoaderGalerii : MonoBehaviour
 			material_id = 200;
 		}
 		Materialy znaczek = Inventory.instance.getInventoryItemByID(material_id);
-		this.SetZnaczek(Inventory.instance.getInventoryItemByID(material_id), false);
+		this.SetZnaczek(znaczek, false);
 		if (this.Znaczek == null)
 		{
 			return;
@@ -170,9 +170,8 @@ public class LoaderGalerii : MonoBehaviour
 	/// </summary>
 	private void PasteTexturePasek(int pos_y, int pasek_y)
 	{
-		float rozstaw = 0f;
 		float rozmiar = 1f / this.wybrany_material.Height;
-		rozstaw += rozmiar * pasek_y;
+		float rozstaw = rozmiar * pasek_y;
 		if (pos_y >= 0 && pos_y <= 31)
 		{
 			this.Stripes[pos_y].material.SetTexture("_MainTex", this.Znaczek);

@@ -966,9 +966,8 @@ public class Picker : MonoBehaviour
 
     private void PasteTexturePasek(int pos_y, int pasek_y)
     {
-        float rozstaw = 0.0f;
         float rozmiar = 1.0f / wybrany_material.Height;
-        rozstaw += rozmiar * pasek_y;
+        float rozstaw = rozmiar * pasek_y;
         if (pos_y >= 0 && pos_y <= 31)
         {
             Stripes[pos_y].material.SetTexture("_MainTex", Znaczek);
@@ -988,7 +987,7 @@ public class Picker : MonoBehaviour
         }
 
         Materialy znaczek = Inventory.instance.getInventoryItemByID(material_id);
-        SetZnaczek(Inventory.instance.getInventoryItemByID(material_id), false);
+        SetZnaczek(znaczek, false);
         if (Znaczek == null)
         {
             return;
